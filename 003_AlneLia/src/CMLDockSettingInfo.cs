@@ -1,0 +1,18 @@
+namespace AlneLia
+{
+    /// <summary>
+    ///  Define the dock setting information.
+    /// </summary>
+    public class CMLDockSettingInfo
+    {
+        /// <summary>
+        /// dock SSID.
+        /// </summary>
+        public string SSID;
+
+        /// <summary>
+        /// dock password.
+        /// </summary>
+        public string PASSWD;
+    }
+}
