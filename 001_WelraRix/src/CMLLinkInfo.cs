@@ -1,4 +1,3 @@
-using ManagedWifi;
 using System;
 
 

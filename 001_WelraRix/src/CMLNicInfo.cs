@@ -1,4 +1,3 @@
-using ManagedWifi;
 
 namespace WelraRix
 {

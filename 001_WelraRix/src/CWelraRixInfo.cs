@@ -1,4 +1,3 @@
-using ManagedWifi;
 using Windows.Networking.Connectivity;
 using Windows.Devices.WiFi;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using Windows.Devices.WiFi;
 using Windows.Devices.Enumeration;
 using Windows.Security.Credentials;
 using Windows.Networking.Connectivity;
-using Windows.System;
 using System.Threading.Tasks;
 
 namespace WelraRix
@@ -100,7 +99,7 @@ namespace WelraRix
                     elem.Bssid = network.Bssid;
                     elem.IsWiFiDirect = network.IsWiFiDirect;
                     elem.rssi = network.NetworkRssiInDecibelMilliwatts;
-                    elem.phykind = network.PhyKind;
+                    elem.phykind = (CWelraRixInfo._DOT11_PHY_TYPE)network.PhyKind;
                     elem.signalbars = network.SignalBars;
                     elem.ssid = network.Ssid;
                     // The frequency arrives in kHz and is passed on in MHz, e.g. 5180000 kHz
@@ -191,7 +190,7 @@ namespace WelraRix
         {
             CWelraRixInfo networkInfo = new CWelraRixInfo();
 
-            networkInfo.WiFiConnectionState = this.wlanClient.Interfaces[In_idx].InterfaceState;
+            networkInfo.WiFiConnectionState = (CWelraRixInfo.WlanInterfaceState)this.wlanClient.Interfaces[In_idx].InterfaceState;
 
             // When not connected, only the state is filled in; every other field keeps its
             // default.
@@ -204,7 +203,7 @@ namespace WelraRix
             // The RSSI is negated here, unlike GetRFLinkStatus, which copies the BSS entry's rssi
             // unchanged.
             networkInfo.rssi = 0 - wlanClient.Interfaces[In_idx].RSSI;
-            networkInfo.phykind = wlanClient.Interfaces[In_idx].CurrentConnection.wlanAssociationAttributes.dot11PhyType;
+            networkInfo.phykind = (CWelraRixInfo._DOT11_PHY_TYPE)wlanClient.Interfaces[In_idx].CurrentConnection.wlanAssociationAttributes.dot11PhyType;
             networkInfo.ssid = wlanClient.Interfaces[In_idx].CurrentConnection.profileName;
             networkInfo.channel = wlanClient.Interfaces[In_idx].Channel.ToString();
 

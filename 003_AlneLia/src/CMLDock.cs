@@ -61,7 +61,7 @@ namespace AlneLia
         void InitialUSBService()
         {
             // The ping-time check runs only until CheckOnce is written as 1. After that, every new
-            // dock goes straight to Uac_recover.
+            // dock goes straight to clientReady.
             if (!SetupIni.GetIniBool("Switch", "CheckOnce"))
             {
                 // This is a background thread, so a pending check does not keep the process alive.
@@ -72,24 +72,24 @@ namespace AlneLia
             else
             {
                 Console.WriteLine("No trigger for checking ping time");
-                status = CUSBServerInfo.USBServiceStatus.Uac_recover;
+                status = CUSBServerInfo.USBServiceStatus.clientReady;
             }
         }
         void CheckpingFunc()
         {
-            // While status is PingTrigger, AddServer refuses to add the server.
-            status = CUSBServerInfo.USBServiceStatus.PingTrigger;
+            // While status is checkPing, AddServer refuses to add the server.
+            status = CUSBServerInfo.USBServiceStatus.checkPing;
             timeout = SetupIni.GetIniInt("DelayTimeoutRetry", "Timeout_Reconnect");
             pingtime = SetupIni.GetIniInt("Scan", "Pingtime");
             mUSBservice.CheckPingtime(timeout, pingtime);
             // The flag is written only after CheckPingtime returns. If that call fails, the check
             // runs again on the next start.
             SetupIni.SetIniStr("Switch", "CheckOnce", "1");
-            status = CUSBServerInfo.USBServiceStatus.Uac_recover;
+            status = CUSBServerInfo.USBServiceStatus.clientReady;
         }
         public bool StartServer()
         {
-            if (mUSBservice.ConnectServer(IsUsbSrvAutoConnect) == CUSBServerInfo.USBServiceStatus.StartUSBCtrlSrvSucess)
+            if (mUSBservice.ConnectServer(IsUsbSrvAutoConnect) == CUSBServerInfo.USBServiceStatus.SrvConnected)
             {
                 // isDocking is set only on success. StopServer and RemoveSMI do nothing while it
                 // is false.
@@ -100,8 +100,8 @@ namespace AlneLia
         }
         public bool AddServer()
         {
-            // Callers must retry until the ping-time thread has set Uac_recover.
-            if (CUSBServerInfo.USBServiceStatus.PingTrigger == status)
+            // Callers must retry until the ping-time thread has set clientReady.
+            if (CUSBServerInfo.USBServiceStatus.checkPing == status)
             {
                 Console.WriteLine("Wait for checking ping time finished");
                 return false;
@@ -132,8 +132,8 @@ namespace AlneLia
             CUSBServerInfo statusTmp;
             statusTmp = mUSBservice.GetServerStatus();
             Console.WriteLine("statusTmp: " + statusTmp.mStatus);
-            // Only Normal_USB3_LU sets isDocking. Other statuses never clear it.
-            if (CUSBServerInfo.USBServiceStatus.Normal_USB3_LU == statusTmp.mStatus)
+            // Only DeviceConnected sets isDocking. Other statuses never clear it.
+            if (CUSBServerInfo.USBServiceStatus.DeviceConnected == statusTmp.mStatus)
                 isDocking = true;
 
             return statusTmp.mStatus;

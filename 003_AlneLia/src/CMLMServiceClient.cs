@@ -14,8 +14,8 @@ namespace AlneLia
 
         static string ini_path = CIfINI.ini_path_MLMS_pipe;
         /// <summary>
-        /// Returns true only for Ready. A missing file gives No_Srv, and a file whose availability
-        /// flag reads false gives Srv_Fail. mSrvStatus is set on every path.
+        /// Returns true only for OK_0. A missing file gives No_service, and a file whose availability
+        /// flag reads false gives fail. mSrvStatus is set on every path.
         /// </summary>
         public bool CheckIniFile()
         {
@@ -23,14 +23,14 @@ namespace AlneLia
             {
                 if (IsServerOn())
                 {
-                    mSrvStatus = CPipeMsg.MLMSStatus.Ready ;
+                    mSrvStatus = CPipeMsg.MLMSStatus.OK_0 ;
                     return true;
                 }
                 else
-                    mSrvStatus = CPipeMsg.MLMSStatus.Srv_Fail;
+                    mSrvStatus = CPipeMsg.MLMSStatus.fail;
             }
             else
-                mSrvStatus = CPipeMsg.MLMSStatus.No_Srv;
+                mSrvStatus = CPipeMsg.MLMSStatus.No_service;
             return false;
         }
         public bool IsServerOn()
@@ -78,7 +78,7 @@ namespace AlneLia
             CIfINI.SetIniInt(CMSSrvIni.ini_SM768_sectionName, CMSSrvIni.Key_NetVidH, in_Quality.QualityForNetVidHigh, ini_path);
             CIfINI.SetIniInt(CMSSrvIni.ini_SM768_sectionName, CMSSrvIni.Key_NetVidL, in_Quality.QualityForNetVidLow, ini_path);
             CIfINI.SetIniInt(CMSSrvIni.ini_SM768_sectionName, CMSSrvIni.Key_ReEncode, in_Quality.ReEncodeQulity, ini_path);
-            SendCmd(CPipeMsg.MLPipeMsgType.HidSetSm768);
+            SendCmd(CPipeMsg.MLPipeMsgType.SetSMIQuality);
         }
         public CSM768Quality GetSMI768Quality()
         {
@@ -101,12 +101,12 @@ namespace AlneLia
         public static int setTimeOutCounter = 50;
         public bool SetSM768MicDisabled()
         {
-            return SendControlCmd(setTimeOutCounter, CPipeMsg.MLPipeMsgType.HidSetSm768Mic_Mute);
+            return SendControlCmd(setTimeOutCounter, CPipeMsg.MLPipeMsgType.DisableSMIAudio);
         }
 
         public bool CheckNicPowerConfig()//確認電源設定正確
         {       //"Allow the computer to turn off this device to save power" is NOT checked.       
-            return SendControlCmd(setTimeOutCounter, CPipeMsg.MLPipeMsgType.Check_NIC_Power_Config);
+            return SendControlCmd(setTimeOutCounter, CPipeMsg.MLPipeMsgType.CheckNetAdpaterPower);
         }
         public bool ResetVirtualHub()
         {

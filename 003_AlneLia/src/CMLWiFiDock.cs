@@ -262,18 +262,18 @@ namespace AlneLia
             if (wfdConnector.isStillScanning)
             {
                 Console.WriteLine("[INFO] WiFiDirectScan busy");
-                return CWFDConnector.WiFiStatus.P2P_linkInfo_BUSY;
+                return CWFDConnector.WiFiStatus.busy;
             }
 
             // A watcher is started only from idle. If the status is not idle and no scan is
             // running, scan_done is returned at once with the previous results.
-            if (CWFDConnector.WiFiStatus.P2P_Link_Idle == wfdConnector.p2pStatus)
+            if (CWFDConnector.WiFiStatus.ready == wfdConnector.p2pStatus)
             {
                 Console.WriteLine("[INFO] WiFiDirectScan: StartWatcher - target: " + wfdConnector.TarSSID);
                 wfdConnector.StartWatcher(true);
             }
             // Waits In_timeout polls of 10 ms. A scan still running after that is reported as
-            // PairTimeout.
+            // timeout.
             while (wfdConnector.isStillScanning)
             {
                 if (In_timeout-- >= 0)
@@ -284,11 +284,11 @@ namespace AlneLia
             if (wfdConnector.isStillScanning)
             {
                 Console.WriteLine("[INFO] WiFiDirectScan timeout");
-                return CWFDConnector.WiFiStatus.P2P_Link_PairTimeout;
+                return CWFDConnector.WiFiStatus.timeout;
             }
 
             Console.WriteLine("[INFO] WiFiDirectScan scan_done");
-            return CWFDConnector.WiFiStatus.P2P_Link_scan_Done;
+            return CWFDConnector.WiFiStatus.scan_done;
         }
 
         public Boolean IsFindTargetWiFiDirectDevice()
@@ -353,41 +353,41 @@ namespace AlneLia
         }
         public CWFDConnector.WiFiStatus ConnectToP2PTarget(int In_timeout)
         {
-            // Association starts only from Accociate_start. Otherwise the loop just waits on the
+            // Association starts only from unknown. Otherwise the loop just waits on the
             // association already under way.
-            if (CWFDConnector.WiFiStatus.P2P_Link_Accociate_start == wfdConnector.P2PAccociateResultl)
+            if (CWFDConnector.WiFiStatus.unknown == wfdConnector.P2PAccociateResultl)
             {
                 wfdConnector.P2PConnectToDevice(P2PTargetDevice);
             }
             Thread.Sleep(1);
 
             // Once association stops, a done result is verified against the dock's SSID. Any other
-            // result, or an unmatched check result, gives NIC_BUSY. Still processing after
-            // In_timeout polls of 10 ms gives PairTimeout.
+            // result, or an unmatched check result, gives busy. Still processing after
+            // In_timeout polls of 10 ms gives timeout.
             while (In_timeout-- >= 0)
             {
                 if (!wfdConnector.IsP2PAccociateProcessing)
                 {
-                    if (CWFDConnector.WiFiStatus.P2P_Link_Accociate_done == wfdConnector.P2PAccociateResultl)
+                    if (CWFDConnector.WiFiStatus.assocaited == wfdConnector.P2PAccociateResultl)
                     {
                         CWFDConnector.WiFiStatus P2PResult;
                         P2PResult = IsP2PConnectToTarget();
                         switch (P2PResult)
                         {
-                            case CWFDConnector.WiFiStatus.NIC_BUSY:
-                                return CWFDConnector.WiFiStatus.NIC_BUSY;
-                            case CWFDConnector.WiFiStatus.P2P_Link_Connect_Sucess:
+                            case CWFDConnector.WiFiStatus.busy:
+                                return CWFDConnector.WiFiStatus.busy;
+                            case CWFDConnector.WiFiStatus.sucess:
                                 IsDeviceP2PLinked = true;
-                                return CWFDConnector.WiFiStatus.P2P_Link_Connect_Sucess;
-                            case CWFDConnector.WiFiStatus.P2P_Link_Connect_failed:
-                                return CWFDConnector.WiFiStatus.P2P_Link_Connect_failed;
+                                return CWFDConnector.WiFiStatus.sucess;
+                            case CWFDConnector.WiFiStatus.MACConflict:
+                                return CWFDConnector.WiFiStatus.MACConflict;
                         }
                     }
-                    return CWFDConnector.WiFiStatus.NIC_BUSY;
+                    return CWFDConnector.WiFiStatus.busy;
                 }
                 Thread.Sleep(10);
             }
-            return CWFDConnector.WiFiStatus.P2P_Link_PairTimeout;
+            return CWFDConnector.WiFiStatus.timeout;
         }
         public Boolean SetDockChannel(String In_channel)
         {
@@ -480,7 +480,7 @@ namespace AlneLia
         public void ResetP2PScan()
         {
             // Returning to idle lets the next WiFiDirectScan start a fresh watcher.
-            wfdConnector.p2pStatus = CWFDConnector.WiFiStatus.P2P_Link_Idle;
+            wfdConnector.p2pStatus = CWFDConnector.WiFiStatus.ready;
         }
 
         #region
@@ -502,7 +502,7 @@ namespace AlneLia
         {
             string DevSetting = "";
             // Up to 3 reads, 10 ms apart. An empty string means the dock gave no SSID, so three
-            // empty reads give NIC_BUSY.
+            // empty reads give busy.
             for (int i = 0; i < 3; i++)
             {
                 DevSetting = CDockInfo.GetDockSSID(DockIP);
@@ -517,12 +517,12 @@ namespace AlneLia
             if ("" == DevSetting)
             {
                 Console.WriteLine("[INFO] GetDockSSID fail");
-                return CWFDConnector.WiFiStatus.NIC_BUSY;
+                return CWFDConnector.WiFiStatus.busy;
             }
             else if (DevSetting == P2PTargetDevice.ssid)
-                return CWFDConnector.WiFiStatus.P2P_Link_Connect_Sucess;
+                return CWFDConnector.WiFiStatus.sucess;
             else
-                return CWFDConnector.WiFiStatus.P2P_Link_Connect_failed;
+                return CWFDConnector.WiFiStatus.MACConflict;
         }
         public string GetDockSSID()
         {

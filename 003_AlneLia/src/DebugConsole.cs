@@ -16,14 +16,14 @@ namespace AlneLia
         {
             // "u" gives yyyy-MM-dd HH:mm:ssZ. Stripping the separators and the first four
             // characters leaves MMddHHmmss, in local time, because "u" does no conversion.
-            base.WriteLine(DateTime.Now.ToString("u").Replace(":","").Replace(" ","").Replace("-","").Replace("Z","").Remove(0, 4) 
-                                           + " " + value);
+            base.Write(DateTime.Now.ToString("u").Replace(":","").Replace(" ","").Replace("-","").Replace("Z","").Remove(0, 4) 
+                                           + " " + value + Environment.NewLine);
         }
 
         public override void WriteLine(string value)
         {
-            base.WriteLine(DateTime.Now.ToString("u").Replace(":", "").Replace(" ", "").Replace("-", "").Replace("Z", "").Remove(0, 4) 
-                                           + " " + value);
+            base.Write(DateTime.Now.ToString("u").Replace(":", "").Replace(" ", "").Replace("-", "").Replace("Z", "").Remove(0, 4) 
+                                           + " " + value + Environment.NewLine);
         }
     }
 }

@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using AlneLia;
+using Microsoft.Win32;
+using MLMSIIni;
+using Xunit;
+
+namespace WiFiDock.Tests
+{
+    /// <summary>
+    /// DockForm's state machine on the stand-ins (radio file, dock over SSH, USB-sharing program, MLMS
+    /// service). The window runs on a UI thread of its own; a test follows the machine through its log
+    /// ("DockState: a -> b") while a helper thread answers every MessageForm with its OK button.
+    /// </summary>
+    public class DockFormTests : IDisposable
+    {
+        const string Ssid = "DIRECT-Dock0001", Mac = "72:b3:d5:00:00:01", Ip = "127.0.0.1";
+        const string Ap = "network name=" + Ssid + ";mac=" + Mac + ";khz=5745000;rssi=-45;phy=Vht;bars=4;direct=1;password=00000000;mbps=866";
+        static readonly string[] Radio = { "adapter id=6f0c2a3e-1111-2222-3333-444455556666;name=Wi-Fi", Ap,
+                                           "device name=" + Ssid + ";mac=" + Mac + ";pin=00000000;mbps=866", "dockip " + Ip, "hub 1" };
+
+        readonly TextWriter stdout = Console.Out;
+        readonly StringWriter log = new StringWriter();
+        readonly TextWriter sync;
+        readonly MlmsStandIn mlms = MlmsStandIn.Start();
+        readonly List<string> messages = new List<string>();
+        volatile bool done;
+        int seen;
+        DockForm form;
+        Thread ui;
+
+        public DockFormTests()
+        {
+            Console.SetOut(sync = TextWriter.Synchronized(log));
+            UsbStandIn.Write("device=1-1|046d|c31c|USB Keyboard");
+            new Thread(() => { while (!done) { Answer(); Thread.Sleep(100); } }) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            if (form != null)
+                form.BeginInvoke((Action)form.Close);   // msg 34 is answered OK
+            ui?.Join(30000);
+            done = true;
+            mlms.Dispose();
+            Console.SetOut(stdout);
+            File.AppendAllText(Path.Combine(Path.GetTempPath(), "wifidock-dockform-tests.log"), log.ToString());
+        }
+
+        /// <summary>
+        /// The dock stand-in and Setting.ini (dock stand-in, small timeouts, AutoStart) plus keys; then the window.
+        /// </summary>
+        void Start(string[] radio, params (string, string, string)[] keys)
+        {
+            DockStandIn.Write(Ssid, "5745", Mac, RadioEnv.Write(radio));
+            var all = new List<(string, string, string)> { ("Dock", "IP", Ip), ("SSH", "Port", "2222"), ("SSH", "User", "wifidock"),
+                ("SSH", "Password", "wifidock"), ("SSH", "Timeout", "3000"), ("Switch", "CheckOnce", "1"), ("Switch", "AutoStart", "1"),
+                ("DelayTimeoutRetry", "ScanTimeout", "100"), ("DelayTimeoutRetry", "ConnectTimeout", "300"), ("DelayTimeoutRetry", "RemoveSvrDelay", "100"),
+                ("DelayTimeoutRetry", "RebootWait", "2"), ("DelayTimeoutRetry", "Timeout_Reconnect", "1") };
+            SettingIni.Write(Properties.Resources.Setting, all.Concat(keys).ToArray());
+            ui = new Thread(() => { Program.DkForm = form = new DockForm(); Application.Run(form); });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Expect("Dock state thread started");
+        }
+
+        void Answer()
+        {
+            try
+            {
+                foreach (MessageForm m in Application.OpenForms.OfType<MessageForm>().Where(f => f.IsHandleCreated).ToArray())
+                    m.BeginInvoke((Action)(() =>
+                    {
+                        if (!m.Visible || m.IsDisposed)
+                            return;
+                        lock (messages)
+                            messages.Add(m.Text + "|" + m.Controls.Find("lb_Text", true)[0].Text);
+                        ((Button)m.Controls.Find("OK_button", true)[0]).PerformClick();
+                    }));
+            }
+            catch (Exception) { }       // the list changed or a box is closing: next round
+        }
+
+        /// <summary>
+        /// Waits until the log shows text after what the last Expect found.
+        /// </summary>
+        void Expect(string text, int ms = 30000)
+        {
+            string now = "";
+            for (var end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(50))
+            {
+                lock (sync)
+                    now = log.ToString();
+                int at = now.IndexOf(text, seen, StringComparison.Ordinal);
+                if (at >= 0)
+                {
+                    seen = at + text.Length;
+                    return;
+                }
+            }
+            Assert.True(false, "No '" + text + "' after:\n" + now.Substring(seen));
+        }
+
+        static void Until(Func<bool> condition, string what)
+        {
+            for (var end = DateTime.Now.AddSeconds(20); !condition(); Thread.Sleep(50))
+                Assert.True(DateTime.Now < end, what);
+        }
+
+        T OnUI<T>(Control c, Func<T> f) { return (T)c.Invoke(f); }
+        string Label(string name) { return OnUI(form, () => form.Controls.Find(name, true)[0].Text); }
+        void Click(Control c, string button) { c.BeginInvoke((Action)(() => ((Button)c.Controls.Find(button, true)[0]).PerformClick())); }
+        bool Shown(string title) { lock (messages) return messages.Any(m => m.StartsWith(title)); }
+
+        [Fact]
+        public void Docking_APModeReachesWorking_StopDropsServerAndLink()
+        {
+            Start(Radio);
+            Expect("-> working/working");
+            Until(() => Label("lb_SignalValue") == "-45 dBm", "signal");
+            Assert.Equal("OK", Label("lb_StatusValue"));
+            Assert.Equal(Ssid, Label("lb_IDValue"));
+            Assert.Contains("|DeviceConnected|", UsbStandIn.Server(Ip));
+            Assert.Contains("DisableSMIAudio", MlmsStandIn.Log());
+
+            Click(form, "btn_Stop");
+            Expect("-> idle/idle");
+            Assert.Null(UsbStandIn.Server(Ip));
+            Assert.False(form.mWiFiDock.wfdConnector.wifiInfo.IsLinked(0));
+            Assert.Equal("ready", Label("lb_StatusValue"));
+        }
+
+        [Fact]
+        public void WiFiDirect_DockAddressFromPairing_ReachesServerConnected()
+        {
+            Start(Radio, ("Dock", "WiFiDirect", "1"), ("Dock", "IP", ""));
+            Expect("dock address from the pairing " + Ip);
+            Expect("USBShare.exe connect " + Ip + ": SrvConnected");
+            Expect("-> connecting/server_connected");
+            // Host limit: Mono shows no Wi-Fi Direct virtual adapter, so IsP2PLinked() is false and the link check fails.
+            Expect("-> working/link_err");
+        }
+
+        [Fact]
+        public void NoAdapter_Msg6AndIdle()
+        {
+            Start(new[] { Ap, "hub 1" });
+            Expect("Message 6 joining_checkNIC_NoAdapter");
+            Expect("-> idle/idle");
+        }
+
+        [Fact]
+        public void Settings_RefusesDirectInID_AppliesNewIDAndChannel_RejoinsAfterReboot()
+        {
+            Start(Radio);
+            Expect("-> working/working");
+            form.BeginInvoke((Action)(() => SettingForm.Show()));
+            SettingForm sf = null;
+            Until(() => (sf = Application.OpenForms.OfType<SettingForm>().FirstOrDefault()) != null && sf.IsHandleCreated, "setting form");
+            Until(() => OnUI(sf, () => sf.Controls.Find("btn_apply", true)[0].Enabled), "channel read");
+            TextBox id = OnUI(sf, () => (TextBox)sf.Controls.Find("tbox_mdSSID", true)[0]);
+
+            OnUI(sf, () => id.Text = "DIRECT-Dock0002");
+            Click(sf, "btn_apply");
+            Until(() => Shown("SSID format error"), "msg 28");
+            Assert.DoesNotContain("set_", DockStandIn.Read("log"));
+
+            OnUI(sf, () => { id.Text = "New0001"; return ((ComboBox)sf.Controls.Find("cbox_wifiChannel", true)[0]).SelectedItem = "36"; });
+            Click(sf, "btn_apply");
+            Expect("-> UpdateSetting/UpdateSetting");
+            Until(() => Shown("Applying settings successfully!!"), "msg 32");
+            Assert.True(DockStandIn.WaitRebooted());
+            Assert.Equal("DIRECT-New0001", DockStandIn.Read("ssid"));
+            Assert.Equal("5180", DockStandIn.Read("freq"));
+            Assert.Contains("reboot", DockStandIn.Read("log"));
+            Assert.Equal("DIRECT-New0001", SetupIni.GetIniStr("Dock", "SSID"));
+            Expect("-> AutoReconnect/WaitProcess");
+            Expect("-> working/working");
+            Assert.Equal("DIRECT-New0001", Label("lb_IDValue"));
+        }
+
+        [Fact]
+        public void LinkDropped_RemovesServer_AutoStartJoinsAgain()
+        {
+            Start(Radio);
+            Expect("-> working/working");
+            RadioEnv.Write(Radio.Where(l => !l.Contains(Mac)).ToArray());
+            Expect("-> working/link_err");
+            Expect("Message 4 CheckLinkTimerFun_AutoRe");
+            Assert.Null(UsbStandIn.Server(Ip));
+            RadioEnv.Write(Radio);
+            Expect("-> working/working");
+        }
+
+        [Fact]
+        public void PingsFail_LinkLost_WithoutAutoStartMsg5AndIdle()
+        {
+            Start(Radio, ("Dock", "IP", "nodock"), ("Switch", "AutoStart", "0"));
+            Expect("-> idle/idle");
+            Click(form, "btn_Start");
+            Expect("-> working/working");
+            Expect("ping lost True");
+            Expect("Message 5 CheckLinkTimerFun_NotAutoRe");
+            Expect("-> idle/idle");
+        }
+
+        [Fact]
+        public void QualityDiffers_ServiceGetsNewBlock_SMIRecoveredAndJoinedAgain()
+        {
+            Start(Radio, ("SMI", "QualityCur", "60"));
+            Expect("-> CheckImgQuality/DeviceRecover");
+            Until(() => MlmsStandIn.Log().Contains("SetSMIQuality"), "quality sent");
+            Assert.Equal(60, CIfINI.GetIniInt(CMSSrvIni.ini_SM768_sectionName, CMSSrvIni.Key_ReEncode, 0, MlmsStandIn.IniPath));
+            foreach (string key in new[] { CMSSrvIni.Key_NetTopH, CMSSrvIni.Key_NetTopL, CMSSrvIni.Key_NetVidH, CMSSrvIni.Key_NetVidL })
+                Assert.InRange(CIfINI.GetIniInt(CMSSrvIni.ini_SM768_sectionName, key, 0, MlmsStandIn.IniPath), 1, 60);
+            Expect("RemoveSMI()");
+            Expect("DeviceRecover -> joining/checkNIC");
+            Expect("-> working/working");
+        }
+
+        [Fact]
+        public void DockBusy_Msg7AndIdle_NoHub_Msg15AndHubReset()
+        {
+            UsbStandIn.Set("busy", "1");
+            Start(Radio);
+            Expect("Message 7 stop_dock_busy");
+            Expect("-> idle/idle");
+            Assert.True(Shown("Device is in use|Someone is using " + Ssid + "\n"));
+
+            UsbStandIn.Set("busy", null);
+            RadioEnv.Write(Radio.Select(l => l == "hub 1" ? "hub 0" : l).ToArray());
+            Click(form, "btn_Start");
+            Expect("Message 15 connecting_server_connected_VirtualHubfail");
+            Expect("-> idle/idle");
+            Assert.Contains("ResetVirtualHub", MlmsStandIn.Log());
+        }
+
+        [Fact]
+        public void ServerErrorsPastRetries_Msg33RebootsDock_JoinsAgainAfterReboot()
+        {
+            UsbStandIn.Set("delay", "3000");
+            Start(Radio, ("DelayTimeoutRetry", "ServerRetry", "0"), ("DelayTimeoutRetry", "ProcessTimeout", "2000"));
+            Expect("Message 33 ServerErr_RebootDock");
+            Expect("-> AutoReconnect/WaitProcess");
+            Assert.Contains("reboot", DockStandIn.Read("log"));
+            UsbStandIn.Set("delay", null);
+            Expect("-> working/working");
+        }
+
+        [Fact]
+        public void SuspendStopsDock_ResumeStartsItAgain()
+        {
+            Start(Radio);
+            Expect("-> working/working");
+            form.SystemEvents_PowerModeChanged(null, new PowerModeChangedEventArgs(PowerModes.Suspend));
+            Expect("-> Suspend/Wait_Resume");
+            Assert.Null(UsbStandIn.Server(Ip));
+            form.SystemEvents_PowerModeChanged(null, new PowerModeChangedEventArgs(PowerModes.Resume));
+            Expect("Message 16 Suspend_Resume_DockStop_isPowerResume");
+            Expect("-> working/working");
+        }
+    }
+}
