@@ -13,8 +13,6 @@ using DockState = AlneLia.CStateMachine.DockState;
 using StateIdx = AlneLia.CMLUIUX.StateIdx;
 using MsgIdx = AlneLia.CMLUIUX.Message_ContentIdx;
 
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("WiFiDock.Tests")]
-
 namespace WiFiDock
 {
     /// <summary>
@@ -250,7 +248,7 @@ namespace WiFiDock
         /// <summary>
         /// Suspend stops the dock (Resume_DockStop), Resume starts it again (Resume_DockStart).
         /// </summary>
-        internal void SystemEvents_PowerModeChanged(object sender, PowerModeChangedEventArgs e)
+        private void SystemEvents_PowerModeChanged(object sender, PowerModeChangedEventArgs e)
         {
             Console.WriteLine("[INFO] PowerModeChanged: " + e.Mode);
             switch (e.Mode)

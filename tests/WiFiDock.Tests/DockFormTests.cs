@@ -61,11 +61,21 @@ namespace WiFiDock.Tests
                 ("SSH", "Password", "wifidock"), ("SSH", "Timeout", "3000"), ("Switch", "CheckOnce", "1"), ("Switch", "AutoStart", "1"),
                 ("DelayTimeoutRetry", "ScanTimeout", "100"), ("DelayTimeoutRetry", "ConnectTimeout", "300"), ("DelayTimeoutRetry", "RemoveSvrDelay", "100"),
                 ("DelayTimeoutRetry", "RebootWait", "2"), ("DelayTimeoutRetry", "Timeout_Reconnect", "1") };
-            SettingIni.Write(Properties.Resources.Setting, all.Concat(keys).ToArray());
-            ui = new Thread(() => { Program.DkForm = form = new DockForm(); Application.Run(form); });
+            SettingIni.Write((string)typeof(DockForm).Assembly.GetType("WiFiDock.Properties.Resources")
+                .GetProperty("Setting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null), all.Concat(keys).ToArray());
+            ui = new Thread(() => { form = new DockForm(); Program.SetValue(null, form); Application.Run(form); });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             Expect("Dock state thread started");
+        }
+
+        // Program, its resources and the power handler are not public: reached by reflection.
+        static readonly System.Reflection.FieldInfo Program = typeof(DockForm).Assembly.GetType("WiFiDock.Program").GetField("DkForm");
+
+        void PowerModeChanged(PowerModes mode)
+        {
+            typeof(DockForm).GetMethod("SystemEvents_PowerModeChanged", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(form, new object[] { null, new PowerModeChangedEventArgs(mode) });
         }
 
         void Answer()
@@ -256,10 +266,10 @@ namespace WiFiDock.Tests
         {
             Start(Radio);
             Expect("-> working/working");
-            form.SystemEvents_PowerModeChanged(null, new PowerModeChangedEventArgs(PowerModes.Suspend));
+            PowerModeChanged(PowerModes.Suspend);
             Expect("-> Suspend/Wait_Resume");
             Assert.Null(UsbStandIn.Server(Ip));
-            form.SystemEvents_PowerModeChanged(null, new PowerModeChangedEventArgs(PowerModes.Resume));
+            PowerModeChanged(PowerModes.Resume);
             Expect("Message 16 Suspend_Resume_DockStop_isPowerResume");
             Expect("-> working/working");
         }
