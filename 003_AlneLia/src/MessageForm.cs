@@ -62,9 +62,12 @@ namespace AlneLia
                 this.lb_Title.ForeColor = Color.FromArgb(0xFF, 0xD0, 0x40);
             this.TopMost = topMost;
 
-            // The text label and the form grow with the wrapped text; the buttons sit under it.
-            this.lb_Text.Height = Math.Max(this.lb_Text.Height,
-                TextRenderer.MeasureText(text, this.lb_Text.Font, new Size(this.lb_Text.Width, int.MaxValue), TextFormatFlags.WordBreak).Height + 5);
+            // The title and text labels and the form grow with their wrapped text; the text sits
+            // under the title (the designer's 7 px gap) and the buttons under the text.
+            foreach (Label label in new[] { this.lb_Title, this.lb_Text })
+                label.Height = Math.Max(label.Height,
+                    TextRenderer.MeasureText(label.Text, label.Font, new Size(label.Width, int.MaxValue), TextFormatFlags.WordBreak).Height + 5);
+            this.lb_Text.Top = this.lb_Title.Bottom + 7;
             int buttonTop = Math.Max(this.lb_Text.Bottom, this.Logo_pic.Bottom) + 15;
             this.OK_button.Top = buttonTop;
             this.Cancel_button.Top = buttonTop;
