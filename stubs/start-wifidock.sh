@@ -41,11 +41,12 @@ build "$root/005_WiFiDock/WiFiDock.csproj" "$app/WiFiDock.exe" "$root"/00[1-5]_*
 build "$root/stubs/USBShare/USBShare.csproj" "$usb/USBShare.exe" "$root/stubs/USBShare"
 build "$root/stubs/MLMSService/MLMSService.csproj" "$mlms/MLMSService.exe" "$root/stubs/MLMSService" "$root/002_MLMsg"
 
-# The radio environment: one Wi-Fi adapter, the dock (an AP and a Wi-Fi Direct device) and a home router.
+# The radio environment: one Wi-Fi adapter, the dock (an AP and a Wi-Fi Direct device) and a home router
+# that the adapter is on (joined=1) while it has not joined the dock's access point.
 cat > "$WIFIDOCK_RADIO" <<EOF
 adapter id=6f0c2a3e-1111-2222-3333-444455556666;name=Wi-Fi
 network name=DIRECT-Dock0001;mac=$dock_mac;khz=5745000;rssi=-45;phy=Vht;bars=4;direct=1;password=00000000;mbps=866
-network name=HomeRouter;mac=10:20:30:40:50:60;khz=5180000;rssi=-60;phy=HT;bars=3;direct=0;password=secret123;mbps=300
+network name=HomeRouter;mac=10:20:30:40:50:60;khz=5180000;rssi=-60;phy=HT;bars=3;direct=0;password=secret123;mbps=300;joined=1
 device name=DIRECT-Dock0001;mac=$dock_mac;pin=00000000;mbps=866
 dockip 127.0.0.1
 hub 1

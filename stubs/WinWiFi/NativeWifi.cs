@@ -1,6 +1,7 @@
 // Stand-in for the Managed Wifi API (namespace NativeWifi: WlanClient, WlanClient.WlanInterface and the Wlan types),
 // called members only. Interfaces are the adapters of the radio-environment file; link state, RSSI, channel and the
-// BSS list are read from that file on every query (see Radio.cs), and a link is the one the WinRT adapter joined.
+// BSS list are read from that file on every query (see Radio.cs), and a link is the one the WinRT adapter joined,
+// else the network marked joined=1.
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;

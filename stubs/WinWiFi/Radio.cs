@@ -1,7 +1,9 @@
 // Stand-in for the PC's Wi-Fi radio behind the Windows Runtime (Windows.Devices.WiFi, .WiFiDirect, .Enumeration,
 // Windows.Networking.Connectivity) and the Managed Wifi API (NativeWifi): reads the radio-environment file
 // (WIFIDOCK_RADIO, else radio.env beside the program) afresh on every call, and keeps the in-process link and
-// pairing state that both APIs report.
+// pairing state that both APIs report. A network record marked joined=1 is the one the adapter is on while it has
+// joined no other (the PC's home router): joining the dock's access point takes the adapter off it, and leaving
+// the dock brings it back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -136,23 +138,24 @@ namespace WinWiFi
         }
 
         /// <summary>
-        /// The joined network as the file has it now, or null; a link whose record has gone is
-        /// forgotten for good.
+        /// The joined network as the file has it now; a link whose record has gone is forgotten for
+        /// good. With no such link, the adapter is back on its known network (the record marked
+        /// joined=1), as Windows goes back to it; null when there is none.
         /// </summary>
         public static RadioRecord Joined(Guid adapter)
         {
             lock (apLinks)
             {
                 RadioRecord link;
-                if (!apLinks.TryGetValue(adapter, out link))
-                    return null;
-                RadioRecord now = Find("network", link);
-                if (now == null)
+                if (apLinks.TryGetValue(adapter, out link))
                 {
+                    RadioRecord now = Find("network", link);
+                    if (now != null)
+                        return now;
                     apLinks.Remove(adapter);
                     Console.WriteLine("[INFO] WinWiFi: " + link.Name + " left the radio environment, link down");
                 }
-                return now;
+                return Records("network").FirstOrDefault(r => r["joined"] == "1");
             }
         }
 

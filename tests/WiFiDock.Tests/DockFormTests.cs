@@ -155,6 +155,31 @@ namespace WiFiDock.Tests
             Expect("-> working/link_err");
         }
 
+        // The PC's home router on channel 36, the network the adapter is on while it has joined no other.
+        const string Router = "network name=HomeRouter;mac=10:20:30:40:50:60;khz=5180000;rssi=-60;phy=HT;bars=3;direct=0;password=secret123;mbps=300;joined=1";
+
+        [Fact]
+        public void WiFiDirect_RouterOnOtherChannel_DockSetToIt_Msg12And10_JoinsAgainAfterReboot()
+        {
+            Start(Radio.Append(Router).ToArray(), ("Dock", "WiFiDirect", "1"), ("Dock", "IP", ""));
+            Expect("p2p_checkChannel: router channel 36, dock channel 149");
+            Expect("Message 12 joining_p2pcheckCh_UpdateCH_Success");
+            Expect("Message 10 joining_p2pcheckCh_UpdateCH_AutoRe");
+            Assert.True(DockStandIn.WaitRebooted());
+            Assert.Equal("5180", DockStandIn.Read("freq"));
+            Expect("-> AutoReconnect/WaitProcess");
+            Expect("-> working/working");
+        }
+
+        [Fact]
+        public void WiFiDirect_RouterChannelNotInChannels_Msg13_DockKeepsItsChannel()
+        {
+            Start(Radio.Append(Router).ToArray(), ("Dock", "WiFiDirect", "1"), ("Dock", "IP", ""), ("Dock", "Channels", "149,153"));
+            Expect("Message 13 joining_p2pcheckCh_UpdateCH_APnotSupport");
+            Expect("-> connecting/add_server");
+            Assert.DoesNotContain("set_freq", DockStandIn.Read("log"));
+        }
+
         [Fact]
         public void NoAdapter_Msg6AndIdle()
         {
