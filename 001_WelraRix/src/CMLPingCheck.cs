@@ -81,6 +81,10 @@ namespace WelraRix
         public void StartPing()
         {
             Console.WriteLine("[INFO] Start ping to Dock IP : " + pingDockIP);
+            // A new run starts from an empty window, with nothing kept from the last run.
+            pingFailCount = 0;
+            curAvgPingTime = 0;
+            resPingtimeQueue = new ConcurrentQueue<int>();
             pingTimer.Start();
             isPingActived = true;
             ping_Thread = new Thread(PingProcess);
@@ -195,10 +199,12 @@ namespace WelraRix
 
         /// <summary>
         /// Runs on a thread-pool thread for every tick and is not awaited by the timer. Pings can
-        /// overlap and finish out of order, which the ConcurrentQueue tolerates.
+        /// overlap and finish out of order, which the ConcurrentQueue tolerates. A reply goes to the
+        /// queue of the run that sent it, so one still in flight at a restart is not counted.
         /// </summary>
         private async void CheckPingAddress(object sender, EventArgs e)
         {
+            ConcurrentQueue<int> runQueue = resPingtimeQueue;
             PingReply result = await ByPingAsync(pingDockIP,replyTimeOut);
             int resTime = 0;
             if (result != null && result.Status == IPStatus.Success)
@@ -210,7 +216,7 @@ namespace WelraRix
                 resTime = -1;
             }
             // make queue for average ping time
-            resPingtimeQueue.Enqueue(resTime);
+            runQueue.Enqueue(resTime);
         }
 
         /// <summary>

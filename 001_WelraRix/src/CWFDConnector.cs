@@ -40,6 +40,7 @@ namespace WelraRix
             _supportedConfigMethods =  new List<WiFiDirectConfigurationMethod>();
             DiscoveredDevices = new List<DiscoveredDevice>();
             TarSSID = In_TarSSID;
+            setPincode = setpincode;
             p2pStatus = WiFiStatus.ready;
             createWatcher();
         }
@@ -105,7 +106,7 @@ namespace WelraRix
             tempInfo.ssid = deviceInfo.Name;
             // The index records where this device sits in DiscoveredDevices. OnDeviceRemoved
             // shifts later entries down, so the stored index can later point at a different device
-            // or past the end.
+            // or past the end; P2PConnecterClean goes by p2pDevice instead.
             tempInfo.Idx_P2P_DiscoveredDevices = DiscoveredDevices.Count - 1;
 
             mWFDScanResult.Add(tempInfo);
@@ -188,8 +189,16 @@ namespace WelraRix
             IsP2PAccociateProcessing = true;
             // The connection runs without being awaited; callers poll IsP2PAccociateProcessing and
             // P2PAccociateResultl for the outcome. The flag set above keeps a second connection
-            // attempt from starting while one is running.
-            StartConnectionAsync(In_Device.p2pDevice,In_Device).GetAwaiter();
+            // attempt from starting while one is running. A throw inside the connection (an empty
+            // endpoint list, a missing device) ends it as a failure.
+            StartConnectionAsync(In_Device.p2pDevice,In_Device).ContinueWith(t =>
+            {
+                err_exception = t.Exception.ToString();
+                Console.WriteLine("P2PStartConnectionAsync fail : " + err_exception);
+                isWFDErrorOccurred = true;
+                P2PAccociateResultl = WiFiStatus.fail;
+                IsP2PAccociateProcessing = false;
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
         public async Task StartConnectionAsync(DiscoveredDevice discoveredDevice, CWelraRixInfo In_Device)
         {
@@ -215,6 +224,13 @@ namespace WelraRix
                 }
             }
             Console.WriteLine("Pairing done and start to get wifi direct device!!");
+            // A device kept from an earlier connection is released before it is replaced.
+            if (wfdDevice != null)
+            {
+                wfdDevice.ConnectionStatusChanged -= OnConnectionStatusChanged;
+                wfdDevice.Dispose();
+                wfdDevice = null;
+            }
             try
             {
                 wfdDevice = await WiFiDirectDevice.FromIdAsync(discoveredDevice.DeviceInfo.Id);
@@ -247,9 +263,9 @@ namespace WelraRix
             DockIP = hostName.DisplayName;
 
             P2PAccociateResultl = WiFiStatus.assocaited;
-            // GetConnectionEndpointPairs is read right after FromIdAsync succeeds; index 0 is
-            // assumed present, so an empty collection throws here, after the association result
-            // has already been set to assocaited.
+            // GetConnectionEndpointPairs is read right after FromIdAsync succeeds; an empty
+            // collection throws at index 0 above, before the result is set, and
+            // P2PConnectToDevice ends the connection as failed.
             IsP2PAccociateProcessing = false;
 
             // Adapter limits are in bits per second; dividing by 1000*1000 gives whole megabits,
@@ -300,10 +316,11 @@ namespace WelraRix
 
 
             DeviceInformationCustomPairing customPairing = pairing.Custom;
-            // The handler is attached every time pairing is requested on the same pairing object,
-            // so repeated calls add it again.
+            // The handler is attached for this request only and taken off once it is answered,
+            // so a retry on the same pairing object does not add it twice.
             customPairing.PairingRequested += OnPairingRequested;
             DevicePairingResult result = await customPairing.PairAsync(pairingKind, DevicePairingProtectionLevel.EncryptionAndAuthentication, connectionParams);
+            customPairing.PairingRequested -= OnPairingRequested;
             switch (result.Status)
             {
                 // AlreadyPaired counts as success just like Paired, so connecting proceeds.
@@ -336,9 +353,8 @@ namespace WelraRix
                         args.Accept();
                         return;
                     case DevicePairingKinds.ProvidePin:
-                        // The PIN comes from the static setPincode, which is shared by every
-                        // connector instance; the constructor's setpincode argument is not used
-                        // for it.
+                        // The PIN comes from the static setPincode, which the last connector
+                        // built set from its setpincode argument.
                         string pinCode = setPincode;
                         // With an empty PIN the request is neither accepted nor explicitly
                         // rejected, so PairAsync ends in a non-paired status.
@@ -407,6 +423,7 @@ namespace WelraRix
                 // the catch.
                 UnpairDev(ConnectedP2PDock.p2pDevice);
                 wfdDevice.Dispose();
+                wfdDevice = null;
                 P2PAccociateResultl = WiFiStatus.unknown;
                 Console.WriteLine("P2PDisconnect: UnpairDev");
             }catch(Exception e)
@@ -428,10 +445,10 @@ namespace WelraRix
             try
             {
                 Console.WriteLine("P2PDisconnect: UnpairDev " + In_Device.ssid);
-                // The device is looked up by its stored index rather than by reference, so
-                // removals since the scan can make this unpair a different entry or throw.
-                UnpairDev(DiscoveredDevices[In_Device.Idx_P2P_DiscoveredDevices]);
+                // The device is taken by reference, so removals since the scan do not change it.
+                UnpairDev(In_Device.p2pDevice);
                 wfdDevice.Dispose();
+                wfdDevice = null;
                 Console.WriteLine("P2PConnecterClean: Dispose");
             }
             catch (Exception e)

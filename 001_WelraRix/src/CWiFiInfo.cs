@@ -367,7 +367,18 @@ namespace WelraRix
             credential.Password = tarPassword;
 
             this.isConnected = false;
-            WiFiConnectionResult res = await this.wifiadapter.ConnectAsync(this.mTargetNetwork, WiFiReconnectionKind.Manual, credential);
+            WiFiConnectionResult res;
+            try
+            {
+                res = await this.wifiadapter.ConnectAsync(this.mTargetNetwork, WiFiReconnectionKind.Manual, credential);
+            }
+            catch (Exception e)
+            {
+                // A throw (the adapter or the network gone) fails this call and frees the next.
+                System.Console.WriteLine("CWiFiInfo: ConnectAsync fail: " + e.Message);
+                this.isNicConnecting = false;
+                return false;
+            }
 
             System.Console.WriteLine("CWiFiInfo: ConnectAsync result: " + res.ConnectionStatus.ToString());
 

@@ -109,10 +109,10 @@ namespace WelraRix
             // count lines without header and footer
             result = result.Split(new[] { "Admin State" }, StringSplitOptions.RemoveEmptyEntries)[1];
             // Splits the text after "Admin State" into lines, then skips the rest of the header
-            // and the dash line and drops the last line. If the header is missing, the split has
-            // no second part and throws.
+            // and the dash line; the adapter rows are all the lines after them. If the header is
+            // missing, the split has no second part and throws.
             var nicInfos = result.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
-            cutLineCount = nicInfos.Count() - 3;
+            cutLineCount = nicInfos.Count() - 2;
 
             // select lines without header and footer
             foreach (var line in nicInfos.Skip(2).Take(cutLineCount).ToArray())
@@ -130,9 +130,9 @@ namespace WelraRix
 
         public static Boolean ShowIsConnection()
         {
-            // Detects the adapter again only when none is cached. A false result returns here, so
-            // TargetNic is set below.
-            if (TargetNic == null && !CheckWiFiNic()) return false;
+            // Detects the adapter again on every call: a NetworkInterface object holds the state
+            // it was read with. A false result returns here, so TargetNic is set below.
+            if (!CheckWiFiNic()) return false;
             return TargetNic.OperationalStatus == OperationalStatus.Up;
         }
 

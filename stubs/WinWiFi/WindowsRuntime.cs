@@ -419,10 +419,13 @@ namespace Windows.Devices.WiFiDirect
     /// <summary>
     /// A connection to a paired device; it lasts until Dispose or until the device's record leaves
     /// the file (checked on each status query and every 500 ms), which raises ConnectionStatusChanged.
+    /// Its endpoint pair carries the file's dock address; with none the dock gave no address and the
+    /// list is empty. Once disposed, its status can no longer be read.
     /// </summary>
     public sealed class WiFiDirectDevice : IDisposable
     {
         private RadioRecord link;
+        private bool disposed;
         private readonly Timer watch;
         private readonly List<EndpointPair> pairs;
 
@@ -434,7 +437,8 @@ namespace Windows.Devices.WiFiDirect
             {
                 IPInformation = new IPInformation { NetworkAdapter = new NetworkAdapter { InboundMaxBitsPerSecond = bits, OutboundMaxBitsPerSecond = bits } }
             };
-            pairs = new List<EndpointPair> { new EndpointPair { LocalHostName = local, RemoteHostName = new HostName(Radio.Value("dockip", "127.0.0.1")) } };
+            string dockIp = Radio.Value("dockip", "");
+            pairs = dockIp == "" ? new List<EndpointPair>() : new List<EndpointPair> { new EndpointPair { LocalHostName = local, RemoteHostName = new HostName(dockIp) } };
             watch = new Timer(_ => CheckLink(), null, 500, 500);
         }
 
@@ -444,6 +448,8 @@ namespace Windows.Devices.WiFiDirect
         {
             get
             {
+                if (disposed)
+                    throw new ObjectDisposedException("WiFiDirectDevice", "The object has been closed.");
                 CheckLink();
                 return link != null ? WiFiDirectConnectionStatus.Connected : WiFiDirectConnectionStatus.Disconnected;
             }
@@ -473,6 +479,7 @@ namespace Windows.Devices.WiFiDirect
 
         public void Dispose()
         {
+            disposed = true;
             link = null;
             watch.Dispose();
         }

@@ -14,6 +14,8 @@ public class WiFiTests
     const string Dock = "network name=DIRECT-Dock0001;mac=72:b3:d5:00:00:01;khz=5745000;rssi=-45;phy=Vht;bars=4;direct=1;password=00000000;mbps=866";
     const string Router = "network name=HomeRouter;mac=10:20:30:40:50:60;khz=5180000;rssi=-60;phy=HT;bars=3;direct=0;password=secret123;mbps=300";
     const string Cafe = "network name=Cafe;mac=10:20:30:40:50:61;khz=2437000;rssi=-50;phy=Erp;bars=4;direct=0;password=x;mbps=54";
+    const string OtherDevice = "device name=DIRECT-Other;mac=72:b3:d5:00:00:02;pin=11111111;mbps=400";
+    const string DockDevice = "device name=DIRECT-Dock0001;mac=72:b3:d5:00:00:01;pin=12345678;mbps=866";
 
     static void WaitFor(Func<bool> done)
     {
@@ -64,11 +66,8 @@ public class WiFiTests
     [Fact]
     public void WiFiDirectStopsOnTargetAndPairsWithItsPin()
     {
-        RadioEnv.Write(Adapter, "dockip 127.0.0.2",
-            "device name=DIRECT-Other;mac=72:b3:d5:00:00:02;pin=11111111;mbps=400",
-            "device name=DIRECT-Dock0001;mac=72:b3:d5:00:00:01;pin=12345678;mbps=866",
-            "device name=DIRECT-Late;mac=72:b3:d5:00:00:03;pin=1;mbps=1");
-        var wfd = new CWFDConnector("", "DIRECT-Dock0001");
+        RadioEnv.Write(Adapter, "dockip 127.0.0.2", OtherDevice, DockDevice, "device name=DIRECT-Late;mac=72:b3:d5:00:00:03;pin=1;mbps=1");
+        var wfd = new CWFDConnector("00000000", "DIRECT-Dock0001");
         wfd.StartWatcher();
         WaitFor(() => !wfd.isStillScanning);
         Assert.Equal(CWFDConnector.WiFiStatus.scan_done, wfd.p2pStatus);
@@ -76,12 +75,12 @@ public class WiFiTests
         var dock = wfd.mWFDScanResult[1];
         try
         {
-            CWFDConnector.setPincode = "00000000";
             wfd.P2PConnectToDevice(dock);
             WaitFor(() => !wfd.IsP2PAccociateProcessing);
             Assert.Equal(CWFDConnector.WiFiStatus.p2p_pair_fail, wfd.P2PAccociateResultl);
 
-            CWFDConnector.setPincode = "12345678";
+            // The pairing answers with the PIN the connector was built with.
+            wfd = new CWFDConnector("12345678", "DIRECT-Dock0001");
             wfd.P2PConnectToDevice(dock);
             WaitFor(() => dock.speed != 0);
             Assert.Equal((CWFDConnector.WiFiStatus.assocaited, "127.0.0.2", 866L), (wfd.P2PAccociateResultl, wfd.DockIP, dock.speed));
@@ -92,8 +91,29 @@ public class WiFiTests
         }
         finally
         {
-            CWFDConnector.setPincode = "00000000";
             wfd.P2PDisconnect();
         }
+        // No closed device is left behind to be asked.
+        Assert.False(wfd.CheckWFDDeviceStatus());
+    }
+
+    [Fact]
+    public void WiFiDirectConnectWithoutAddressFails_CleanUnpairsTheDockAfterARemoval()
+    {
+        // No dockip: the connected dock gives no endpoint pair.
+        RadioEnv.Write(Adapter, OtherDevice, DockDevice);
+        var wfd = new CWFDConnector("12345678", "DIRECT-Dock0001");
+        wfd.StartWatcher();
+        WaitFor(() => !wfd.isStillScanning);
+        var dock = wfd.mWFDScanResult[1];
+        wfd.P2PConnectToDevice(dock);
+        WaitFor(() => !wfd.IsP2PAccociateProcessing);
+        Assert.Equal(CWFDConnector.WiFiStatus.fail, wfd.P2PAccociateResultl);
+        Assert.True(dock.p2pDevice.DeviceInfo.Pairing.IsPaired);
+
+        wfd.DiscoveredDevices.RemoveAt(0);      // what the watcher's Removed does for DIRECT-Other
+        wfd.P2PConnecterClean(dock);
+        Assert.False(dock.p2pDevice.DeviceInfo.Pairing.IsPaired);
+        Assert.False(wfd.CheckWFDDeviceStatus());
     }
 }
