@@ -65,6 +65,8 @@ namespace AlneLia
             if (!SetupIni.GetIniBool("Switch", "CheckOnce"))
             {
                 // This is a background thread, so a pending check does not keep the process alive.
+                // The status is set before it starts, so AddServer waits from the first call.
+                status = CUSBServerInfo.USBServiceStatus.checkPing;
                 CheckPingTime_Thread = new Thread(CheckpingFunc);
                 CheckPingTime_Thread.IsBackground = true;
                 CheckPingTime_Thread.Start();

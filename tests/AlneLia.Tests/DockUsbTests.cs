@@ -30,8 +30,7 @@ public class DockUsbTests
     {
         UsbStandIn.Write(Device, "delay=1500");
         CMLDock dock = NewDock("0");
-        WaitFor(() => dock.status == Status.checkPing);
-        Assert.False(dock.AddServer());
+        Assert.False(dock.AddServer());     // at once: the check is pending from the start
         WaitFor(() => dock.status == Status.clientReady);
         Assert.True(SetupIni.GetIniBool("Switch", "CheckOnce"));
         UsbStandIn.Set("delay", null);
