@@ -28,8 +28,8 @@ namespace WiFiDock
     }
 
     /// <summary>
-    /// Sets the trimmed name and OK, which closes the modal dialog, only after both checks pass; on
-    /// a failure the dialog stays open.
+    /// Sets the trimmed name and OK, which closes the modal dialog, only after the name checks and
+    /// the password check pass; on a failure the dialog stays open.
     /// </summary>
     private void btn_confirm_Click(object sender, EventArgs e)
     {
@@ -49,6 +49,12 @@ namespace WiFiDock
       {
         AlneLia.MessageForm.Show("Failed to modify SSID", "SSID must start with DIRECT-", AlneLia.MessageForm.MsgType.Error,false);
         return; 
+      }
+
+      if (inChkpw != CurPw)
+      {
+        AlneLia.MessageForm.Show("Failed to modify SSID", "The passwords are incorrect", AlneLia.MessageForm.MsgType.Error, false);
+        return;
       }
 
       getSetSSID = inSSID;          

@@ -102,9 +102,11 @@ namespace WiFiDock
             Console.WriteLine("Setting Form is loading...");
 
             // If the dock's channel list fails validation, the form is left unpopulated.
-            // UpdateSettingFormUI is never called, so the channel box stays empty.
+            // UpdateSettingFormUI is never called, so the channel box stays empty and Apply is
+            // turned off, as it is whenever no channel could be read.
             if (!CheckreadingChSet(dkForm.m_arrayChannelSetting))
             {
+                btn_apply.Enabled = false;
                 dkForm.BlockUI(true);
                 MessageForm.Show(CMLUIUX.mMsgBoxStr[26].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[26].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[26].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[26].CMsgBoxType);
                 dkForm.BlockUI(false);
@@ -318,6 +320,7 @@ namespace WiFiDock
         {
             // TopMost and both check boxes are set before ShowDialog. Their CheckedChanged
             // handlers run now, not after the user acts.
+            result = DialogResult.Cancel;
             Settingform = new SettingForm();
             Settingform.TopMost = true;
             Settingform.Hidden_checkBox.Checked = dkForm.LF_Hidden;
@@ -362,6 +365,7 @@ namespace WiFiDock
             isOpenForm = true;
             Settingform.ShowDialog();
             isOpenForm = false;
+            Settingform.Dispose();
 
             return result;
         }
@@ -449,8 +453,8 @@ namespace WiFiDock
                 return;
             }
 
-            // Disabled here so a second click cannot start another apply. The early returns below
-            // leave it disabled.
+            // Disabled here so a second click cannot start another apply. A failed SSID or link
+            // check below turns it on again, so the user can correct the entry and retry.
             btn_apply.Enabled = false;
 
             Console.WriteLine("Apply settings...");
@@ -468,9 +472,9 @@ namespace WiFiDock
             string getChgSSID = tbox_mdSSID.Text.Trim();
 
             // for Quality
-            int getChgQuality = 80;
-            // With no radio button checked, the default 80 is kept. That still counts as a change
-            // when the dock's current value differs.
+            // With no radio button checked (no quality settings on offer, or a current value that
+            // matches no preset), the current value is kept, which is no change.
+            int getChgQuality = OldDockQuality;
             if (Settingform.radioBtn_QuaMin.Checked)
                 getChgQuality = Settingform.dockQuality.SMI_QualityMin;
             else if (Settingform.radioBtn_QuaMid.Checked)
@@ -518,6 +522,7 @@ namespace WiFiDock
                     dkForm.BlockUI(true);
                     MessageForm.Show(CMLUIUX.mMsgBoxStr[28].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[28].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[28].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[28].CMsgBoxType);
                     dkForm.BlockUI(false);
+                    btn_apply.Enabled = true;
                     return;
                 }
 
@@ -526,6 +531,7 @@ namespace WiFiDock
                     dkForm.BlockUI(true);
                     MessageForm.Show(CMLUIUX.mMsgBoxStr[29].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[29].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[29].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[29].CMsgBoxType);
                     dkForm.BlockUI(false);
+                    btn_apply.Enabled = true;
                     return;
                 }
 
@@ -570,10 +576,14 @@ namespace WiFiDock
 
             if (isNeedToReboot)
             {
-                // Stops the dock before rebooting. The 10000 ms sleep blocks the UI thread for the
-                // whole wait.
+                // Stops the dock before rebooting. The 10000 ms wait goes on handling the UI
+                // thread's messages, so the application keeps responding; this form takes no
+                // input meanwhile.
                 dkForm.EnterDockStopForUpdate();
-                Thread.Sleep(10000);
+                Enabled = false;
+                for (DateTime waitEnd = DateTime.Now.AddMilliseconds(10000); DateTime.Now < waitEnd; Thread.Sleep(50))
+                    Application.DoEvents();
+                Enabled = true;
                 Console.WriteLine("Start to reboot dock!!");
                 (dkForm.mWiFiDock as CMLDock).RebootDockAsync();
                 (dkForm.mWiFiDock as CMLDock).RemoveServer();

@@ -219,6 +219,49 @@ namespace WiFiDock.Tests
         }
 
         [Fact]
+        public void Settings_UnreadableChannels_Msg26ApplyOff_SetSSIDWantsThePassword()
+        {
+            Start(Radio, ("Dock", "Channels", "x"), ("Switch", "AutoStart", "0"));
+            Expect("-> idle/idle");
+            form.BeginInvoke((Action)(() => SettingForm.Show()));
+            Until(() => Shown("Reading Channel settings is failed"), "msg 26");
+            SettingForm sf = Application.OpenForms.OfType<SettingForm>().First();
+            Assert.False(OnUI(sf, () => sf.Controls.Find("btn_apply", true)[0].Enabled));
+            sf.BeginInvoke((Action)sf.Close);
+            Until(() => !Application.OpenForms.OfType<SettingForm>().Any(), "setting form closed");
+
+            SetSSIDForm ssidForm = null;
+            form.BeginInvoke((Action)(() => { using (var f = new SetSSIDForm(Ssid, "DIRECT-Dock0002")) f.ShowDialog(); }));
+            Until(() => (ssidForm = Application.OpenForms.OfType<SetSSIDForm>().FirstOrDefault()) != null && ssidForm.IsHandleCreated, "SSID form");
+            Control password = OnUI(ssidForm, () => ssidForm.Controls.Find("tbox_chkpwd", true)[0]);
+            OnUI(ssidForm, () => password.Text = "wrong");
+            Click(ssidForm, "btn_confirm");
+            Until(() => Shown("Failed to modify SSID|The passwords are incorrect"), "wrong password refused");
+            Assert.Equal("", ssidForm.getSetSSID);
+            OnUI(ssidForm, () => password.Text = Ip);       // the stored one: the dock's address
+            Click(ssidForm, "btn_confirm");
+            Until(() => ssidForm.DialogResult == DialogResult.OK, "confirmed");
+            Assert.Equal("DIRECT-Dock0002", ssidForm.getSetSSID);
+        }
+
+        [Fact]
+        public void Settings_QualityMatchingNoPreset_ApplyKeepsItAndTheDock()
+        {
+            Start(Radio, ("SMI", "QualityCur", "70"));
+            Expect("-> working/working");
+            form.BeginInvoke((Action)(() => SettingForm.Show()));
+            SettingForm sf = null;
+            Until(() => (sf = Application.OpenForms.OfType<SettingForm>().FirstOrDefault()) != null && sf.IsHandleCreated, "setting form");
+            Until(() => OnUI(sf, () => sf.Controls.Find("btn_apply", true)[0].Enabled), "channel read");
+            Click(sf, "btn_apply");
+            Expect("[INFO] ApplyDockUISetting");
+            Assert.Equal(70, SetupIni.GetIniInt("SMI", "QualityCur"));
+            lock (sync)
+                Assert.DoesNotContain("EnterDockStopForUpdate", log.ToString());
+            Assert.Equal("OK", Label("lb_StatusValue"));
+        }
+
+        [Fact]
         public void LinkDropped_RemovesServer_AutoStartJoinsAgain()
         {
             Start(Radio);
