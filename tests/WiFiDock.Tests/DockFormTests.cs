@@ -126,6 +126,18 @@ namespace WiFiDock.Tests
         void Click(Control c, string button) { c.BeginInvoke((Action)(() => ((Button)c.Controls.Find(button, true)[0]).PerformClick())); }
         bool Shown(string title) { lock (messages) return messages.Any(m => m.StartsWith(title)); }
 
+        /// <summary>
+        /// Opens SettingForm from the window and waits until it has read the dock's channel (Apply on).
+        /// </summary>
+        SettingForm OpenSettings()
+        {
+            form.BeginInvoke((Action)(() => SettingForm.Show()));
+            SettingForm sf = null;
+            Until(() => (sf = Application.OpenForms.OfType<SettingForm>().FirstOrDefault()) != null && sf.IsHandleCreated, "setting form");
+            Until(() => OnUI(sf, () => sf.Controls.Find("btn_apply", true)[0].Enabled), "channel read");
+            return sf;
+        }
+
         [Fact]
         public void Docking_APModeReachesWorking_StopDropsServerAndLink()
         {
@@ -193,10 +205,7 @@ namespace WiFiDock.Tests
         {
             Start(Radio);
             Expect("-> working/working");
-            form.BeginInvoke((Action)(() => SettingForm.Show()));
-            SettingForm sf = null;
-            Until(() => (sf = Application.OpenForms.OfType<SettingForm>().FirstOrDefault()) != null && sf.IsHandleCreated, "setting form");
-            Until(() => OnUI(sf, () => sf.Controls.Find("btn_apply", true)[0].Enabled), "channel read");
+            SettingForm sf = OpenSettings();
             TextBox id = OnUI(sf, () => (TextBox)sf.Controls.Find("tbox_mdSSID", true)[0]);
 
             OnUI(sf, () => id.Text = "DIRECT-Dock0002");
@@ -249,10 +258,7 @@ namespace WiFiDock.Tests
         {
             Start(Radio, ("SMI", "QualityCur", "70"));
             Expect("-> working/working");
-            form.BeginInvoke((Action)(() => SettingForm.Show()));
-            SettingForm sf = null;
-            Until(() => (sf = Application.OpenForms.OfType<SettingForm>().FirstOrDefault()) != null && sf.IsHandleCreated, "setting form");
-            Until(() => OnUI(sf, () => sf.Controls.Find("btn_apply", true)[0].Enabled), "channel read");
+            SettingForm sf = OpenSettings();
             Click(sf, "btn_apply");
             Expect("[INFO] ApplyDockUISetting");
             Assert.Equal(70, SetupIni.GetIniInt("SMI", "QualityCur"));
