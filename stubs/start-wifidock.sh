@@ -11,7 +11,7 @@ root=$(cd "$(dirname "$0")/.." && pwd)
 run=/tmp/wifidock-run                      # radio file, pids and logs of this run
 export HOME=/tmp/wifidock-home             # the program's documents folder is $HOME/WiFiDock
 export WIFIDOCK_RADIO="$run/radio.env"
-app="$root/005_WiFiDock/bin/Debug/net48"
+app="$root/WiFiDock/bin/Debug/net48"
 usb="$root/stubs/USBShare/bin/Debug/net48"
 mlms="$root/stubs/MLMSService/bin/Debug/net48"
 dock_mac=72:b3:d5:00:00:01
@@ -37,9 +37,9 @@ trap '[ -z "$app_pid" ] || kill -- -"$app_pid" 2>/dev/null; bash "$root/stubs/st
 trap 'exit 143' TERM INT HUP
 mkdir -p "$run" "$HOME/WiFiDock"
 chmod 777 "$run"                           # the dock account rewrites the radio file in here
-build "$root/005_WiFiDock/WiFiDock.csproj" "$app/WiFiDock.exe" "$root"/00[1-5]_* "$root/stubs/WinWiFi"
+build "$root/WiFiDock/WiFiDock.csproj" "$app/WiFiDock.exe" "$root/WelraRix" "$root/MLMsg" "$root/AlneLia" "$root/SyvaVel" "$root/WiFiDock" "$root/stubs/WinWiFi"
 build "$root/stubs/USBShare/USBShare.csproj" "$usb/USBShare.exe" "$root/stubs/USBShare"
-build "$root/stubs/MLMSService/MLMSService.csproj" "$mlms/MLMSService.exe" "$root/stubs/MLMSService" "$root/002_MLMsg"
+build "$root/stubs/MLMSService/MLMSService.csproj" "$mlms/MLMSService.exe" "$root/stubs/MLMSService" "$root/MLMsg"
 
 # The radio environment: one Wi-Fi adapter, the dock (an AP and a Wi-Fi Direct device) and a home router
 # that the adapter is on (joined=1) while it has not joined the dock's access point.
@@ -98,7 +98,7 @@ awk '/^\[/ { s = $0 }
      s == "[SSH]" && /^Port=/ { $0 = "Port=2222" }
      s == "[SSH]" && /^User=/ { $0 = "User=wifidock" }
      s == "[SSH]" && /^Password=/ { $0 = "Password=wifidock" }
-     { print }' "$root/005_WiFiDock/Resources/Setting.ini" > "$HOME/WiFiDock/Setting.ini"
+     { print }' "$root/WiFiDock/Resources/Setting.ini" > "$HOME/WiFiDock/Setting.ini"
 
 cd "$app"
 echo "[INFO] starting WiFiDock (HOME=$HOME, radio $WIFIDOCK_RADIO)"

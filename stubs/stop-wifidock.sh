@@ -9,7 +9,7 @@ for name in usbshare mlms; do
         rm -f "$run/$name.pid"
     fi
 done
-rm -f "$root/005_WiFiDock/bin/Debug/net48/USBShare.pid"
+rm -f "$root/WiFiDock/bin/Debug/net48/USBShare.pid"
 if [ -f "$run/dock.started" ]; then
     bash "$root/stubs/dock/stop-dock.sh"
     rm -f "$run/dock.started"
