@@ -116,11 +116,10 @@ namespace AlneLia
                 return;
             Console.WriteLine("StopServer");
 
-            CUSBServerInfo usbtmp;
             // isDocking is cleared before the deletion so that a running RecoverSMI loop sees it
             // and exits early.
             isDocking = false;
-            usbtmp = mUSBservice.DeleteServer();
+            mUSBservice.DeleteServer();
         }
         public virtual void RemoveServer()
         {
@@ -131,8 +130,7 @@ namespace AlneLia
         }
         public CUSBServerInfo.USBServiceStatus GetUSBServiceSerStatus(bool In_IsChkSrvOnly)
         {
-            CUSBServerInfo statusTmp;
-            statusTmp = mUSBservice.GetServerStatus();
+            CUSBServerInfo statusTmp = mUSBservice.GetServerStatus();
             Console.WriteLine("statusTmp: " + statusTmp.mStatus);
             // Only DeviceConnected sets isDocking. Other statuses never clear it.
             if (CUSBServerInfo.USBServiceStatus.DeviceConnected == statusTmp.mStatus)

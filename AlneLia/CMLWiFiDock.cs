@@ -370,9 +370,7 @@ namespace AlneLia
                 {
                     if (CWFDConnector.WiFiStatus.assocaited == wfdConnector.P2PAccociateResultl)
                     {
-                        CWFDConnector.WiFiStatus P2PResult;
-                        P2PResult = IsP2PConnectToTarget();
-                        switch (P2PResult)
+                        switch (IsP2PConnectToTarget())
                         {
                             case CWFDConnector.WiFiStatus.busy:
                                 return CWFDConnector.WiFiStatus.busy;
@@ -422,8 +420,7 @@ namespace AlneLia
 
         public List<CWelraRixInfo> GetWiFiScanResult()
         {
-            var In_Network = wfdConnector.wifiInfo.mScanResult;
-            List<CWelraRixInfo> filterResult = FilterDock(In_Network);
+            List<CWelraRixInfo> filterResult = FilterDock(wfdConnector.wifiInfo.mScanResult);
 
             filterResult.Sort(CWelraRixInfo.CompareDinosByRSSI);
 
@@ -454,8 +451,7 @@ namespace AlneLia
 
             // Returns entries of the second list that are absent from the first under
             // WelraRixComparer. Except yields distinct items, so duplicates collapse to one.
-            var C = In_NetworkList_2.Except(In_NetworkList_1, new WelraRixComparer());
-            foreach (var item in C)
+            foreach (var item in In_NetworkList_2.Except(In_NetworkList_1, new WelraRixComparer()))
             {
                 Console.WriteLine("add new dock: " + item.ssid);
                 newNetworkList.Add(item);

@@ -94,11 +94,11 @@ namespace MLMsg
             arrayBytes.AddRange( BitConverter.GetBytes((int)this.mMsgDirection));
             arrayBytes.AddRange( BitConverter.GetBytes((int)this.status));
 
-            arrayBytes.AddRange( BitConverter.GetBytes((int) this.mQuality.QualityForNetTopHigh));
-            arrayBytes.AddRange( BitConverter.GetBytes((int) this.mQuality.QualityForNetTopLow));
-            arrayBytes.AddRange( BitConverter.GetBytes((int) this.mQuality.QualityForNetVidHigh));
-            arrayBytes.AddRange( BitConverter.GetBytes((int) this.mQuality.QualityForNetVidLow));
-            arrayBytes.AddRange( BitConverter.GetBytes((int) this.mQuality.ReEncodeQulity));
+            arrayBytes.AddRange( BitConverter.GetBytes(this.mQuality.QualityForNetTopHigh));
+            arrayBytes.AddRange( BitConverter.GetBytes(this.mQuality.QualityForNetTopLow));
+            arrayBytes.AddRange( BitConverter.GetBytes(this.mQuality.QualityForNetVidHigh));
+            arrayBytes.AddRange( BitConverter.GetBytes(this.mQuality.QualityForNetVidLow));
+            arrayBytes.AddRange( BitConverter.GetBytes(this.mQuality.ReEncodeQulity));
             
             return arrayBytes.ToArray();
             }

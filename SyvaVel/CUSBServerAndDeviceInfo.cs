@@ -87,8 +87,7 @@ namespace SyvaVel
             }
             // Hashes only ServerIP to stay consistent with Equals; a null ServerIP hashes to 0,
             // and two null addresses also compare equal.
-            int hashServerName = e.ServerIP == null ? 0 : e.ServerIP.GetHashCode();
-            return hashServerName;
+            return e.ServerIP == null ? 0 : e.ServerIP.GetHashCode();
         }
     }
 }

@@ -216,7 +216,7 @@ namespace WelraRix
                 {
                     // Every failure path clears IsP2PAccociateProcessing; otherwise
                     // P2PConnectToDevice would reject every later attempt.
-                    P2PAccociateResultl = WiFiStatus.p2p_pair_fail; ;
+                    P2PAccociateResultl = WiFiStatus.p2p_pair_fail;
                     IsP2PAccociateProcessing = false;
                     isWFDErrorOccurred = true;
                     Console.WriteLine("RequestPairDeviceAsync fail!!");
@@ -309,8 +309,7 @@ namespace WelraRix
             // Set GO intent to minimum to let remote device be GO
             connectionParams.GroupOwnerIntent = 0;
 
-            DevicePairingKinds pairingKind = DevicePairingKinds.None;
-            pairingKind = DevicePairingKinds.ProvidePin;
+            DevicePairingKinds pairingKind = DevicePairingKinds.ProvidePin;
 
             connectionParams.PreferredPairingProcedure = WiFiDirectPairingProcedure.GroupOwnerNegotiation;
 

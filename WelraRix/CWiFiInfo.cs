@@ -547,7 +547,6 @@ namespace WelraRix
         {
             foreach (var i in NetworkInterface.GetAllNetworkInterfaces().Where(i => i.OperationalStatus == OperationalStatus.Up))
             {
-                i.GetIPProperties();
                 foreach ( var j in i.GetIPProperties().UnicastAddresses)
                 {
                     if ( j.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && 
@@ -590,7 +589,6 @@ namespace WelraRix
         public string GetCntedNicMacAddress(string IPFilter, out string NicSpeed)
         {
             NetworkInterface[] networkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
-            string filter = IPFilter;
 
             foreach (NetworkInterface networkInterface in networkInterfaces)
             {
@@ -599,7 +597,7 @@ namespace WelraRix
                     foreach (UnicastIPAddressInformation ip in networkInterface.GetIPProperties().UnicastAddresses)
                     {
                         string andrlcalIP = ip.Address.ToString();
-                        if (ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && andrlcalIP.StartsWith(filter))
+                        if (ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && andrlcalIP.StartsWith(IPFilter))
                         {
                             string tmpMac = String.Join(":", (from z in networkInterface.GetPhysicalAddress().GetAddressBytes() select z.ToString("X2")).ToArray());
                             NicSpeed = networkInterface.Speed.ToString();

@@ -33,7 +33,7 @@ namespace WiFiDock
     /// </summary>
     private void btn_confirm_Click(object sender, EventArgs e)
     {
-      string CurPw = ((CMLDock)Program.DkForm.mWiFiDock).DockIP;
+      string CurPw = Program.DkForm.mWiFiDock.DockIP;
       string inChkpw = tbox_chkpwd.Text.Trim();
       string inSSID=tbox_mdSSID.Text.Trim();
 

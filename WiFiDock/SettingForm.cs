@@ -117,7 +117,7 @@ namespace WiFiDock
             {
                 // GetCurFreq returns a frequency string. UpdateSettingFormUI maps it back to a
                 // channel key through WiFiChannelSet.
-                GetChValue = MLDockCtrl.CDockInfo.GetCurFreq((dkForm.mWiFiDock as CMLDock).DockIP);
+                GetChValue = MLDockCtrl.CDockInfo.GetCurFreq(dkForm.mWiFiDock.DockIP);
                 if (!string.IsNullOrWhiteSpace(GetChValue))
                 {
                     Console.WriteLine("Read set phy freq : " + GetChValue);
@@ -254,8 +254,7 @@ namespace WiFiDock
         {
             if (lb.InvokeRequired)
             {
-                LabelShowHander lbshower = new LabelShowHander(LabelShow);
-                lb.Invoke(lbshower, lb, text, text_color);
+                lb.Invoke(new LabelShowHander(LabelShow), lb, text, text_color);
                 return;
             }
             lb.Text = text;
@@ -269,8 +268,7 @@ namespace WiFiDock
         {
             if (btn.InvokeRequired)
             {
-                ButtonStatusHander bsh = new ButtonStatusHander(ButtonStatus);
-                btn.Invoke(bsh, btn, status);
+                btn.Invoke(new ButtonStatusHander(ButtonStatus), btn, status);
                 return;
             }
             btn.Enabled = status;
@@ -327,7 +325,7 @@ namespace WiFiDock
             Settingform.AutoStart_checkBox.Checked = SetupIni.GetIniBool("Switch", "AutoStart");
 
             // start to get info
-            Settingform.tbox_setPwd.Text = (dkForm.mWiFiDock as CMLDock).DockIP;
+            Settingform.tbox_setPwd.Text = dkForm.mWiFiDock.DockIP;
 
 
             // for Quality
@@ -466,7 +464,7 @@ namespace WiFiDock
 
             Console.WriteLine("isSetChannel: " + isSetChannel.ToString() + " ch: " + getChgCh);
 
-            string GetDockIPAddr = (dkForm.mWiFiDock as CMLDock).DockIP;
+            string GetDockIPAddr = dkForm.mWiFiDock.DockIP;
             string getChgPwd = tbox_setPwd.Text.Trim();
 
             string getChgSSID = tbox_mdSSID.Text.Trim();
@@ -566,12 +564,12 @@ namespace WiFiDock
                 // SMI_QualityCur, which is copied into ReEncodeQulity before the block is sent.
                 SetupIni.SetIniStr("SMI", "QualityCur", getChgQuality.ToString());
                 Thread.Sleep(100);
-                CSM768Quality getChSmiQulity = (dkForm.mWiFiDock as CMLDock).mMLMSSrvClient.GetSMI768Quality();
+                CSM768Quality getChSmiQulity = dkForm.mWiFiDock.mMLMSSrvClient.GetSMI768Quality();
                 dockQuality.getSMI_QualityCur();
                 getChSmiQulity.ReEncodeQulity = dockQuality.SMI_QualityCur;
                 dockQuality.CheckImgQuality_tmp(getChSmiQulity);
                 Console.WriteLine("update_SetSMI768Quality");
-                (dkForm.mWiFiDock as CMLDock).mMLMSSrvClient.SetSMI768Quality(getChSmiQulity);
+                dkForm.mWiFiDock.mMLMSSrvClient.SetSMI768Quality(getChSmiQulity);
             }
 
             if (isNeedToReboot)
@@ -585,8 +583,8 @@ namespace WiFiDock
                     Application.DoEvents();
                 Enabled = true;
                 Console.WriteLine("Start to reboot dock!!");
-                (dkForm.mWiFiDock as CMLDock).RebootDockAsync();
-                (dkForm.mWiFiDock as CMLDock).RemoveServer();
+                dkForm.mWiFiDock.RebootDockAsync();
+                dkForm.mWiFiDock.RemoveServer();
 
             }
 
@@ -597,17 +595,17 @@ namespace WiFiDock
                 if (!isNeedToReboot)// if it needs to reboot, dockstopforupdate and remove server had done in above
                 {
                     dkForm.EnterDockStopForUpdate();
-                    (dkForm.mWiFiDock as CMLDock).RemoveServer();
+                    dkForm.mWiFiDock.RemoveServer();
                 }
 
                 // Reset
                 if (getSetSSID_str != OldDockSSID)
                 {
-                    (dkForm.mWiFiDock as CMLDock).SettingFormdocksetting.ssid = getSetSSID_str;
+                    dkForm.mWiFiDock.SettingFormdocksetting.ssid = getSetSSID_str;
 
                     // Only the ssid field of SettingFormdocksetting is updated before it is
                     // applied.
-                    dkForm.SetDockSetting((dkForm.mWiFiDock as CMLDock).SettingFormdocksetting);
+                    dkForm.SetDockSetting(dkForm.mWiFiDock.SettingFormdocksetting);
                 }
 
 
