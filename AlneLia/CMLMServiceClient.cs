@@ -38,13 +38,13 @@ namespace AlneLia
             return CIfINI.GetIniBool(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_IsAviable, ini_path);
         }
         /// <summary>
-        /// Ready needs both the ready flag and a command type of 0. A missing command key reads as
-        /// 1, so an empty section counts as not ready.
+        /// Ready needs both the ready flag and a command type of Standby (0). A missing command key
+        /// reads as 1, so an empty section counts as not ready.
         /// </summary>
         public bool IsSeverReady()
         {
             if (CIfINI.GetIniBool(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_IsReady, ini_path)
-                && CIfINI.GetIniInt(CMSSrvIni.Section_AppCtrl , CMSSrvIni.Key_CmdType, 1, ini_path) == 0)
+                && CIfINI.GetIniInt(CMSSrvIni.Section_AppCtrl , CMSSrvIni.Key_CmdType, 1, ini_path) == (int)CPipeMsg.MLPipeMsgType.Standby)
                 return true;
             return false;
         }
@@ -54,7 +54,7 @@ namespace AlneLia
             {
                 m_aviable = CIfINI.GetIniBool(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_IsAviable, ini_path),
                 m_ready = CIfINI.GetIniBool(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_IsReady, ini_path),
-                m_status = (CPipeMsg.MLMSStatus)CIfINI.GetIniInt(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_Status, 6, ini_path)
+                m_status = (CPipeMsg.MLMSStatus)CIfINI.GetIniInt(CMSSrvIni.Section_SrvCtrl, CMSSrvIni.key_Status, (int)CPipeMsg.MLMSStatus.undefined, ini_path)
             };
             return state;
         }

@@ -135,11 +135,11 @@ namespace AlneLia
             // LinkedAPNetwork must already be set by GetLinkedNetworkAP or IsWiFiLinked.
             Console.WriteLine("CheckLinkedAP_PhyType, " + LinkedAPNetwork.phykind + ", AP speed: " + LinkedAPNetwork.speed);
             // Result codes: 0 means none of the checks matched, 1 means the PHY kind is unknown, 2
-            // means its numeric value is below 8, and 3 means the speed is 300 or less. The first
-            // match wins, so a PHY value of 9 at speed 300 gives 3.
+            // means it is below dot11_phy_type_vht (8), and 3 means the speed is 300 or less. The
+            // first match wins, so a PHY value of 9 at speed 300 gives 3.
             if (LinkedAPNetwork.phykind.ToString().ToUpper() == "UNKNOWN")
                 Out_Result = 1;
-            else if (Convert.ToInt32(LinkedAPNetwork.phykind) < 8)
+            else if (LinkedAPNetwork.phykind < CWelraRixInfo._DOT11_PHY_TYPE.dot11_phy_type_vht)
                 Out_Result = 2;
             else if (LinkedAPNetwork.speed <= 300)
                 Out_Result = 3;

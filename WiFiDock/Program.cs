@@ -8,6 +8,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
+using MsgIdx = AlneLia.CMLUIUX.Message_ContentIdx;
 
 namespace WiFiDock
 {
@@ -91,9 +92,9 @@ namespace WiFiDock
             // index 0.
             if (!SettingDirPathCheck())
             {
-                MessageForm.Show(CMLUIUX.mMsgBoxStr[22].Title[0],
-                                                                CMLUIUX.mMsgBoxStr[22].Context[0, 0] + CMLUIUX.mMsgBoxStr[22].Context[1, 0],
-                                                                AlneLia.CMLUIUX.mMsgBoxStr[22].CMsgBoxType,
+                MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_SettingDirPathCheck].Title[(int)CMLUIUX.Message_languageIdx.English],
+                                                                CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_SettingDirPathCheck].Context[0, (int)CMLUIUX.Message_languageIdx.English] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_SettingDirPathCheck].Context[1, (int)CMLUIUX.Message_languageIdx.English],
+                                                                AlneLia.CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_SettingDirPathCheck].CMsgBoxType,
                                                                 false);
                 return;
             }
@@ -118,9 +119,9 @@ namespace WiFiDock
                 {
                     if (!System.IO.File.Exists(SyvaVel.CUSBService.APPPath + SyvaVel.CUSBService.exefileName))
                     {
-                        MessageForm.Show(CMLUIUX.mMsgBoxStr[20].Title[MessageForm.MsgBoxLanguage],
-                                                                CMLUIUX.mMsgBoxStr[20].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[20].Context[1, MessageForm.MsgBoxLanguage],
-                                                                AlneLia.CMLUIUX.mMsgBoxStr[20].CMsgBoxType,
+                        MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_FileNotExists].Title[MessageForm.MsgBoxLanguage],
+                                                                CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_FileNotExists].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_FileNotExists].Context[1, MessageForm.MsgBoxLanguage],
+                                                                AlneLia.CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_FileNotExists].CMsgBoxType,
                                                                 false);
                         return;
                     }
@@ -128,9 +129,9 @@ namespace WiFiDock
 
                     if (!CUSBService.checkServiceProcess())
                     {
-                        MessageForm.Show(CMLUIUX.mMsgBoxStr[21].Title[MessageForm.MsgBoxLanguage],
-                                                                CMLUIUX.mMsgBoxStr[21].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[21].Context[1, MessageForm.MsgBoxLanguage],
-                                                                AlneLia.CMLUIUX.mMsgBoxStr[21].CMsgBoxType,
+                        MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_checkServiceProcess].Title[MessageForm.MsgBoxLanguage],
+                                                                CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_checkServiceProcess].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_checkServiceProcess].Context[1, MessageForm.MsgBoxLanguage],
+                                                                AlneLia.CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_checkServiceProcess].CMsgBoxType,
                                                                 false);
                         return;
                     }
@@ -145,9 +146,9 @@ namespace WiFiDock
                 }
                 else
                 {
-                    MessageForm.Show(CMLUIUX.mMsgBoxStr[24].Title[MessageForm.MsgBoxLanguage],
-                                                                    CMLUIUX.mMsgBoxStr[24].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[24].Context[1, MessageForm.MsgBoxLanguage],
-                                                                    CMLUIUX.mMsgBoxStr[24].CMsgBoxType,
+                    MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_DuplicateApp].Title[MessageForm.MsgBoxLanguage],
+                                                                    CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_DuplicateApp].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_DuplicateApp].Context[1, MessageForm.MsgBoxLanguage],
+                                                                    CMLUIUX.mMsgBoxStr[(int)MsgIdx.Program_Main_DuplicateApp].CMsgBoxType,
                                                                     false);
                     // App is already running! Bye.
                     return;

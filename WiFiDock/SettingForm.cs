@@ -14,6 +14,7 @@ using System.Resources;
 using WelraRix;
 using System.Net.NetworkInformation;
 using System.Timers;
+using MsgIdx = AlneLia.CMLUIUX.Message_ContentIdx;
 
 namespace WiFiDock
 {       
@@ -71,20 +72,20 @@ namespace WiFiDock
         //multple language UI
         private void SetupUI()
         {
-            this.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 0];
-            lb_selectChtxt.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 1];
-            groupBox2.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 2];
-            lb_curssidtxt.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 3];
-            lb_MDssidTxt.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 4];
-            btn_apply.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 5];
-            Check_Btn.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 6];
+            this.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Tittle];
+            lb_selectChtxt.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Channel];
+            groupBox2.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Device_ID];
+            lb_curssidtxt.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Current_ID];
+            lb_MDssidTxt.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Edit_ID];
+            btn_apply.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Apply];
+            Check_Btn.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Close];
             // for Quality
-            lb_cboxDefaultCH.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 7];
-            label_Qua.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 8];
-            radioBtn_QuaMin.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 9];
-            radioBtn_QuaMid.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 10];
-            radioBtn_QuaMax.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 11];
-            Hidden_checkBox.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, 12];
+            lb_cboxDefaultCH.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Not_Connected];
+            label_Qua.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Optimize];
+            radioBtn_QuaMin.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Performance];
+            radioBtn_QuaMid.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Balance];
+            radioBtn_QuaMax.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Image_Quality];
+            Hidden_checkBox.Text = CMLUIUX.arry_SettingformUI[MessageForm.MsgBoxLanguage, (int)CMLUIUX.SettingformUI.Hidden_Form];
         }
 
         private void SettingForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -108,7 +109,7 @@ namespace WiFiDock
             {
                 btn_apply.Enabled = false;
                 dkForm.BlockUI(true);
-                MessageForm.Show(CMLUIUX.mMsgBoxStr[26].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[26].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[26].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[26].CMsgBoxType);
+                MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_Load_isCheckSet].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_Load_isCheckSet].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_Load_isCheckSet].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_Load_isCheckSet].CMsgBoxType);
                 dkForm.BlockUI(false);
                 return;
             }
@@ -389,7 +390,7 @@ namespace WiFiDock
             if (isSetDockPWD || isSetDockSSID)
             {
                 dkForm.BlockUI(true);
-                DialogResult mresult = MessageForm.Show(CMLUIUX.mMsgBoxStr[27].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[27].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[27].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[27].CMsgBoxType, true);
+                DialogResult mresult = MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_CloseForm].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_CloseForm].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_CloseForm].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_CloseForm].CMsgBoxType, true);
                 dkForm.BlockUI(false);
 
                 if (mresult == DialogResult.Cancel)
@@ -445,7 +446,7 @@ namespace WiFiDock
             if (this.tbox_mdSSID.Text.Trim().ToUpper().Contains("DIRECT-"))
             {
                 dkForm.BlockUI(true);
-                MessageForm.Show(CMLUIUX.mMsgBoxStr[28].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[28].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[28].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[28].CMsgBoxType);
+                MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].CMsgBoxType);
                 dkForm.BlockUI(false);
                 Console.WriteLine("tbox_mdSSID.Text.Trim().Contains('DIRECT-')");
                 return;
@@ -518,7 +519,7 @@ namespace WiFiDock
                 if (!ValidationFunc.ValidateSSID(getChgSSID,ValidationFunc.max_SSID_length))
                 {
                     dkForm.BlockUI(true);
-                    MessageForm.Show(CMLUIUX.mMsgBoxStr[28].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[28].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[28].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[28].CMsgBoxType);
+                    MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_SSIDformat].CMsgBoxType);
                     dkForm.BlockUI(false);
                     btn_apply.Enabled = true;
                     return;
@@ -527,7 +528,7 @@ namespace WiFiDock
                 if (!dkForm.mWiFiDock.IsDockLinkActive())
                 {
                     dkForm.BlockUI(true);
-                    MessageForm.Show(CMLUIUX.mMsgBoxStr[29].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[29].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[29].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[29].CMsgBoxType);
+                    MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_IsDockLinkActive].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_IsDockLinkActive].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_IsDockLinkActive].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_IsDockLinkActive].CMsgBoxType);
                     dkForm.BlockUI(false);
                     btn_apply.Enabled = true;
                     return;
@@ -537,7 +538,7 @@ namespace WiFiDock
                 if(isSetDockSSID && !CDockInfo.SetDockSSID(GetDockIPAddr, getSetSSID_str))
                 {
                     dkForm.BlockUI(true);
-                    MessageForm.Show(CMLUIUX.mMsgBoxStr[30].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[30].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[30].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[30].CMsgBoxType);
+                    MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.Fail_to_change_SSID_to_device].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.Fail_to_change_SSID_to_device].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.Fail_to_change_SSID_to_device].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.Fail_to_change_SSID_to_device].CMsgBoxType);
                     dkForm.BlockUI(false);
                     return;
                 }
@@ -545,7 +546,7 @@ namespace WiFiDock
                 if (isSetChannel && !dkForm.mWiFiDock.SetDockChannel(getChgCh))
                 {                  
                     dkForm.BlockUI(true);                  
-                    MessageForm.Show(CMLUIUX.mMsgBoxStr[2].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[2].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[2].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[2].CMsgBoxType);
+                    MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SetDockChannel_failed].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SetDockChannel_failed].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SetDockChannel_failed].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SetDockChannel_failed].CMsgBoxType);
                     dkForm.BlockUI(false);                   
                     return;
                 }
@@ -623,7 +624,7 @@ namespace WiFiDock
                 if (!isNeedToReboot)
                 {
                     dkForm.BlockUI(true);
-                    MessageForm.Show(CMLUIUX.mMsgBoxStr[31].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[31].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[31].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[31].CMsgBoxType);
+                    MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_N].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_N].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_N].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_N].CMsgBoxType);
                     dkForm.BlockUI(false);
                 }
 
@@ -637,7 +638,7 @@ namespace WiFiDock
             if (isNeedToReboot)
             {
                 dkForm.BlockUI(true);
-                MessageForm.Show(CMLUIUX.mMsgBoxStr[32].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[32].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[32].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[32].CMsgBoxType);
+                MessageForm.Show(CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_Y].Title[MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_Y].Context[0, MessageForm.MsgBoxLanguage] + CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_Y].Context[1, MessageForm.MsgBoxLanguage], CMLUIUX.mMsgBoxStr[(int)MsgIdx.SettingForm_chgch_isDockNdReboot_Y].CMsgBoxType);
                 dkForm.BlockUI(false);
             }
 
