@@ -355,7 +355,7 @@ namespace AlneLia
         {
             // Association starts only from unknown. Otherwise the loop just waits on the
             // association already under way.
-            if (CWFDConnector.WiFiStatus.unknown == wfdConnector.P2PAccociateResultl)
+            if (CWFDConnector.WiFiStatus.unknown == wfdConnector.P2PAccociateResult)
             {
                 wfdConnector.P2PConnectToDevice(P2PTargetDevice);
             }
@@ -368,7 +368,7 @@ namespace AlneLia
             {
                 if (!wfdConnector.IsP2PAccociateProcessing)
                 {
-                    if (CWFDConnector.WiFiStatus.assocaited == wfdConnector.P2PAccociateResultl)
+                    if (CWFDConnector.WiFiStatus.assocaited == wfdConnector.P2PAccociateResult)
                     {
                         switch (IsP2PConnectToTarget())
                         {
@@ -422,7 +422,7 @@ namespace AlneLia
         {
             List<CWelraRixInfo> filterResult = FilterDock(wfdConnector.wifiInfo.mScanResult);
 
-            filterResult.Sort(CWelraRixInfo.CompareDinosByRSSI);
+            filterResult.Sort(CWelraRixInfo.CompareByRSSI);
 
             return filterResult;
         }

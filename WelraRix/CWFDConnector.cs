@@ -22,7 +22,7 @@ namespace WelraRix
 
         public CWiFiInfo wifiInfo = new CWiFiInfo();
         public string TarSSID = "NO-Target";
-        public WiFiStatus P2PAccociateResultl = WiFiStatus.unknown;
+        public WiFiStatus P2PAccociateResult = WiFiStatus.unknown;
         public string err_exception = "";
         public bool isStillScanning = false;
         public string DockIP = "";
@@ -188,7 +188,7 @@ namespace WelraRix
             }
             IsP2PAccociateProcessing = true;
             // The connection runs without being awaited; callers poll IsP2PAccociateProcessing and
-            // P2PAccociateResultl for the outcome. The flag set above keeps a second connection
+            // P2PAccociateResult for the outcome. The flag set above keeps a second connection
             // attempt from starting while one is running. A throw inside the connection (an empty
             // endpoint list, a missing device) ends it as a failure.
             StartConnectionAsync(In_Device.p2pDevice,In_Device).ContinueWith(t =>
@@ -196,7 +196,7 @@ namespace WelraRix
                 err_exception = t.Exception.ToString();
                 Console.WriteLine("P2PStartConnectionAsync fail : " + err_exception);
                 isWFDErrorOccurred = true;
-                P2PAccociateResultl = WiFiStatus.fail;
+                P2PAccociateResult = WiFiStatus.fail;
                 IsP2PAccociateProcessing = false;
             }, TaskContinuationOptions.OnlyOnFaulted);
         }
@@ -216,7 +216,7 @@ namespace WelraRix
                 {
                     // Every failure path clears IsP2PAccociateProcessing; otherwise
                     // P2PConnectToDevice would reject every later attempt.
-                    P2PAccociateResultl = WiFiStatus.p2p_pair_fail;
+                    P2PAccociateResult = WiFiStatus.p2p_pair_fail;
                     IsP2PAccociateProcessing = false;
                     isWFDErrorOccurred = true;
                     Console.WriteLine("RequestPairDeviceAsync fail!!");
@@ -238,7 +238,7 @@ namespace WelraRix
             catch (TaskCanceledException)
             {
                 Console.WriteLine("FromIdAsync was canceled by user");
-                P2PAccociateResultl = WiFiStatus.FromIdAsync_cancel;
+                P2PAccociateResult = WiFiStatus.FromIdAsync_cancel;
                 IsP2PAccociateProcessing = false;
                 isWFDErrorOccurred = true;
                 return;
@@ -248,7 +248,7 @@ namespace WelraRix
                 err_exception = ed.ToString();
                 Console.WriteLine("FromIdAsync fail : " + err_exception.ToString());
                 isWFDErrorOccurred = true;
-                P2PAccociateResultl = WiFiStatus.FromIdAsync_Fail;
+                P2PAccociateResult = WiFiStatus.FromIdAsync_Fail;
                 IsP2PAccociateProcessing = false;
                 return;
             }
@@ -262,7 +262,7 @@ namespace WelraRix
             var hostName = endPointPair.RemoteHostName;
             DockIP = hostName.DisplayName;
 
-            P2PAccociateResultl = WiFiStatus.assocaited;
+            P2PAccociateResult = WiFiStatus.assocaited;
             // GetConnectionEndpointPairs is read right after FromIdAsync succeeds; an empty
             // collection throws at index 0 above, before the result is set, and
             // P2PConnectToDevice ends the connection as failed.
@@ -292,7 +292,7 @@ namespace WelraRix
             if (sender.ConnectionStatus == WiFiDirectConnectionStatus.Disconnected)
             {
                 Console.WriteLine(string.Format("Connection status changed: {0}", sender.ConnectionStatus));
-                P2PAccociateResultl = WiFiStatus.unknown;
+                P2PAccociateResult = WiFiStatus.unknown;
             }
         }
         public async Task<bool> UnpairDev(DiscoveredDevice PairDev)
@@ -423,7 +423,7 @@ namespace WelraRix
                 UnpairDev(ConnectedP2PDock.p2pDevice);
                 wfdDevice.Dispose();
                 wfdDevice = null;
-                P2PAccociateResultl = WiFiStatus.unknown;
+                P2PAccociateResult = WiFiStatus.unknown;
                 Console.WriteLine("P2PDisconnect: UnpairDev");
             }catch(Exception e)
             {
@@ -454,7 +454,7 @@ namespace WelraRix
             {
                 Console.WriteLine("P2PConnecterClean: UnpairDev err: " + e.Message);
             }
-            P2PAccociateResultl = WiFiStatus.unknown;
+            P2PAccociateResult = WiFiStatus.unknown;
             p2pStatus = WiFiStatus.ready;
         }
 

@@ -128,7 +128,7 @@ namespace WelraRix
         /// Comparison for List.Sort that puts the stronger signal first, e.g. -40 before -70; equal
         /// RSSI keeps no set order.
         /// </summary>
-        public static int CompareDinosByRSSI(CWelraRixInfo x, CWelraRixInfo y)
+        public static int CompareByRSSI(CWelraRixInfo x, CWelraRixInfo y)
         {
             if (x.rssi == y.rssi)
             {

@@ -21,7 +21,7 @@ namespace WelraRix
     public class CWiFiInfo
     {
         WlanClient wlanClient;
-        Wlan.WlanBssEntry[] redes;
+        Wlan.WlanBssEntry[] bssList;
         public WiFiAdapter wifiadapter;
         private DeviceInformationCollection WiFiAdapterCollection;
         public List<CMLNicInfo> mWiFiNicList = new List<CMLNicInfo>();
@@ -217,17 +217,17 @@ namespace WelraRix
             return networkInfo;
         }
         /// <summary>
-        /// Refreshes the shared redes field with the interface's BSS list. GetRFLinkStatus reads
-        /// redes right after calling this, so the call order matters.
+        /// Refreshes the shared bssList field with the interface's BSS list. GetRFLinkStatus reads
+        /// bssList right after calling this, so the call order matters.
         /// </summary>
         public bool ScanForRssi(int In_NICIdx)
         {
             WlanClient.WlanInterface wlanClientInf = wlanClient.Interfaces[this.mWiFiNicList[In_NICIdx].wlanClientIFIdx];
-            redes = wlanClientInf.GetNetworkBssList();
+            bssList = wlanClientInf.GetNetworkBssList();
 
-            if (1 == redes.Length)
+            if (1 == bssList.Length)
             {
-                GetStringForSSID(redes[0].dot11Ssid);
+                GetStringForSSID(bssList[0].dot11Ssid);
             }
             return true;
         }
@@ -287,7 +287,7 @@ namespace WelraRix
             }
             this.ScanForRssi(In_NICIdx);
 
-            foreach ( Wlan.WlanBssEntry network in redes)
+            foreach ( Wlan.WlanBssEntry network in bssList)
             {
                 string strSsid = GetStringForSSID(network.dot11Ssid);
                 // The band test looks only at the first digit of chCenterFrequency. The first
@@ -303,15 +303,15 @@ namespace WelraRix
         }
         /// <summary>
         /// Searches every wlanClient interface and returns the RSSI of the first 5 GHz BSS with
-        /// this SSID, or an empty string when none matches. It overwrites the shared redes field.
+        /// this SSID, or an empty string when none matches. It overwrites the shared bssList field.
         /// </summary>
         public string GetWiFiRSSI(string targetSSID)
         {
             foreach (var wlanIface in wlanClient.Interfaces)
             {
-                redes = wlanIface.GetNetworkBssList();
+                bssList = wlanIface.GetNetworkBssList();
 
-                foreach (var network in redes)
+                foreach (var network in bssList)
                 {
                     string strSsid = GetStringForSSID(network.dot11Ssid);
 
@@ -453,9 +453,9 @@ namespace WelraRix
 
             foreach (var wlanIface in this.wlanClient.Interfaces)
             {
-                redes = wlanIface.GetNetworkBssList();
+                bssList = wlanIface.GetNetworkBssList();
 
-                foreach (var network in redes)
+                foreach (var network in bssList)
                 {
                     string strSsid = GetStringForSSID(network.dot11Ssid);
                     if (strSsid.StartsWith("DIRECT-" + filterName) &&
@@ -465,10 +465,10 @@ namespace WelraRix
                     {
                         if (network.chCenterFrequency.ToString()[0] == '5')
                         {
-                            List<string> elem2 = new List<string>() { GetMacFromByte(network.dot11Bssid) };
-                            elem2.Add(network.rssi.ToString());          //信号强度 (dBm)
-                            elem2.Add(network.chCenterFrequency.ToString());       //无线电频率
-                            MyWifiList.Add(strSsid, elem2.ToArray());
+                            List<string> bssValues = new List<string>() { GetMacFromByte(network.dot11Bssid) };
+                            bssValues.Add(network.rssi.ToString());          //信号强度 (dBm)
+                            bssValues.Add(network.chCenterFrequency.ToString());       //无线电频率
+                            MyWifiList.Add(strSsid, bssValues.ToArray());
 
 
                         }
@@ -596,8 +596,8 @@ namespace WelraRix
                 {
                     foreach (UnicastIPAddressInformation ip in networkInterface.GetIPProperties().UnicastAddresses)
                     {
-                        string andrlcalIP = ip.Address.ToString();
-                        if (ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && andrlcalIP.StartsWith(IPFilter))
+                        string localIP = ip.Address.ToString();
+                        if (ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && localIP.StartsWith(IPFilter))
                         {
                             string tmpMac = String.Join(":", (from z in networkInterface.GetPhysicalAddress().GetAddressBytes() select z.ToString("X2")).ToArray());
                             NicSpeed = networkInterface.Speed.ToString();

@@ -458,7 +458,7 @@ namespace WiFiDock
             CWFDConnector.WiFiStatus result = mWiFiDock.ConnectToP2PTarget(connectTimeout);
             CWFDConnector wfd = mWiFiDock.wfdConnector;
             if (result != CWFDConnector.WiFiStatus.sucess && result != CWFDConnector.WiFiStatus.timeout
-                && wfd.P2PAccociateResultl == CWFDConnector.WiFiStatus.assocaited && wfd.DockIP != "" && wfd.DockIP != mWiFiDock.DockIP)
+                && wfd.P2PAccociateResult == CWFDConnector.WiFiStatus.assocaited && wfd.DockIP != "" && wfd.DockIP != mWiFiDock.DockIP)
             {
                 Console.WriteLine("[INFO] p2p_associate: dock address from the pairing " + wfd.DockIP);
                 mWiFiDock.P2PTargetDevice.Dock_IPv4 = wfd.DockIP;

@@ -109,13 +109,13 @@ namespace WiFiDock
             MessageForm.SetIcon = Properties.Resources.Obvivan_logo_256x256;
 
 
-            bool mutexRestlt;
+            bool mutexResult;
 
-            // The mutex is named by ProductName, and mutexRestlt is true only when this process
+            // The mutex is named by ProductName, and mutexResult is true only when this process
             // created it. The using block holds it until Application.Run returns.
-            using (var mutex = new System.Threading.Mutex(false, Application.ProductName, out mutexRestlt))
+            using (var mutex = new System.Threading.Mutex(false, Application.ProductName, out mutexResult))
             {
-                if (mutexRestlt)
+                if (mutexResult)
                 {
                     if (!System.IO.File.Exists(SyvaVel.CUSBService.APPPath + SyvaVel.CUSBService.exefileName))
                     {

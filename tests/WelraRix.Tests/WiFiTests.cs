@@ -77,16 +77,16 @@ public class WiFiTests
         {
             wfd.P2PConnectToDevice(dock);
             WaitFor(() => !wfd.IsP2PAccociateProcessing);
-            Assert.Equal(CWFDConnector.WiFiStatus.p2p_pair_fail, wfd.P2PAccociateResultl);
+            Assert.Equal(CWFDConnector.WiFiStatus.p2p_pair_fail, wfd.P2PAccociateResult);
 
             // The pairing answers with the PIN the connector was built with.
             wfd = new CWFDConnector("12345678", "DIRECT-Dock0001");
             wfd.P2PConnectToDevice(dock);
             WaitFor(() => dock.speed != 0);
-            Assert.Equal((CWFDConnector.WiFiStatus.assocaited, "127.0.0.2", 866L), (wfd.P2PAccociateResultl, wfd.DockIP, dock.speed));
+            Assert.Equal((CWFDConnector.WiFiStatus.assocaited, "127.0.0.2", 866L), (wfd.P2PAccociateResult, wfd.DockIP, dock.speed));
 
             RadioEnv.Write(Adapter);
-            WaitFor(() => wfd.P2PAccociateResultl == CWFDConnector.WiFiStatus.unknown);
+            WaitFor(() => wfd.P2PAccociateResult == CWFDConnector.WiFiStatus.unknown);
             Assert.False(wfd.CheckWFDDeviceStatus());
         }
         finally
@@ -108,7 +108,7 @@ public class WiFiTests
         var dock = wfd.mWFDScanResult[1];
         wfd.P2PConnectToDevice(dock);
         WaitFor(() => !wfd.IsP2PAccociateProcessing);
-        Assert.Equal(CWFDConnector.WiFiStatus.fail, wfd.P2PAccociateResultl);
+        Assert.Equal(CWFDConnector.WiFiStatus.fail, wfd.P2PAccociateResult);
         Assert.True(dock.p2pDevice.DeviceInfo.Pairing.IsPaired);
 
         wfd.DiscoveredDevices.RemoveAt(0);      // what the watcher's Removed does for DIRECT-Other
